@@ -1,0 +1,56 @@
+using System;
+using System.Windows;
+using System.Runtime.InteropServices;
+
+namespace 上位机控制程序1
+{
+    /// <summary>
+    /// This shares its address comment and leading fields with SynData_Fentetro118, and even reuses
+    /// Synch_Fentetro118. It differs only after Gains.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct SynData_Flow_n//地址域：2000 1000 15B
+    {
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        public byte[] Machine_Dname;			//32BYTE
+        public Struct_test.Standby_data Standbys;					// 1 BYTE
+        public Struct_test.Rotary_encoder_to_lock encoder_to_lock;//设备用此值判断是否应用上位机传过来的数据
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+        public Struct_test.Bridge_data[] bridges;//2BYTE
+        /// <summary>
+        /// Four channel blocks of the Fentetro118 channel type.
+        /// </summary>
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
+        public Synch_Fentetro118[] Syncs;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+        public int[] link_input;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+        public int[] link_output;
+
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        public byte[] Scene_mode_name;
+
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
+        public byte[] Mutes_in;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
+        public byte[] AnalogMatrix;
+        /// <summary>
+        /// Four priority entries, one per source.
+        /// </summary>
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
+        public StruPriority[] SourcePrioritys;
+        public byte AutoStandby;
+        public byte AutoStandbyTime;
+        /// <summary>
+        /// Signed byte, so -128 to 127, unlike the unsigned standby fields beside it.
+        /// </summary>
+        public SByte AutoStandbyGate;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
+        public float[] Gains;
+        /// <summary>
+        /// 61 bytes of filler that hold the total length fixed.
+        /// </summary>
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 61)]
+        public byte[] Padding_Data;
+    };
+}
