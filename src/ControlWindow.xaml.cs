@@ -11,7 +11,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using 上位机控制程序1.EntityClass;
 using 上位机控制程序1.Informations;
 using 上位机控制程序1.MyControls;
 using 上位机控制程序1.MyControls1;

@@ -614,6 +614,7 @@ namespace 上位机控制程序1
         public static bool IsIxderio_Software() { return UesrID == 16; }
         public static bool IsGALRITIX_Software() { return UesrID == 17; }
         public static bool IsYF_Software() { return UesrID == 18; }
+        public static bool IsMIDARA_Software() { return UesrID == 19; }
         public static bool IsTY_Software() { return UesrID == 255; }
         #endregion
     }

@@ -19,7 +19,7 @@ namespace 上位机控制程序1.Designer_Page
     /// <summary>
     /// Group_Page_AMP.xaml 的交互逻辑
     /// </summary>
-    public partial class Group_Page_AMP : Page
+    public partial class Group_Page_AMP : System.Windows.Controls.Page
     {
         Group_Table groupTable;
         ObservableCollection<EQGroup_Table> EQGTables = new ObservableCollection<EQGroup_Table>();

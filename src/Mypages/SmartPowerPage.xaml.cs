@@ -274,8 +274,8 @@ namespace 上位机控制程序1.Mypages
         //参数保存
         public void bt_saveClick(object sender, RoutedEventArgs e)
         {
-            Power_Allot k;
-            k = new Power_Allot();
+            Struct_test.Power_Allot k;
+            k = new Struct_test.Power_Allot();
             k.Voltage = new float[4];
             k.Load = new float[4];
             k.SEN = new byte[4];

@@ -9,7 +9,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using MyPage;
 using 上位机控制程序1.MyTool;
 using 上位机控制程序1.Udp;
 using Struct_test;

@@ -10,6 +10,7 @@ namespace 上位机控制程序1.Page
     public partial class TipWindow:Window
     {
         public bool isOK =true;
+        public enum MessageType { Error = 2 }
         public TipWindow()
         {
             InitializeComponent();

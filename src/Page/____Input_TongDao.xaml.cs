@@ -12,7 +12,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using 上位机控制程序1.Page;
-using 上位机控制程序1.Converter;
 using System.Globalization;
 using 上位机控制程序1.MyWindows1;
 using 上位机控制程序1.MyTool;

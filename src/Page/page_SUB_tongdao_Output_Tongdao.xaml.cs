@@ -7,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using QuanJu;
 using 上位机控制程序1.Udp;
 using System.Windows.Media.Effects;
 

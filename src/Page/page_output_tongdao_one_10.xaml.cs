@@ -10,7 +10,6 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using 上位机控制程序1.MyTool;
 using 上位机控制程序1.Udp;
-using 上位机控制程序1.user;
 
 namespace 上位机控制程序1.Page
 {

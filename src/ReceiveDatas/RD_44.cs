@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Controls;
-using Struct_Data;
 using Struct_test;
 using 上位机控制程序1.Page;
 using 上位机控制程序1.Udp;

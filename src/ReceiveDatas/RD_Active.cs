@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
-using 上位机控制程序1.ControlSingle;
 using 上位机控制程序1.F400_100;
 using 上位机控制程序1.FileTools;
 using 上位机控制程序1.Page;

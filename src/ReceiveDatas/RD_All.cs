@@ -8,7 +8,7 @@ using 上位机控制程序1.Udp;
 using 上位机控制程序1.Variable;
 using 上位机控制程序1.Window_Input;
 using 上位机控制程序1.Window_Output;
-using static 上位机控制程序1.Struct_test;
+using Struct_test;
 
 namespace 上位机控制程序1.ReceiveDatas
 {
@@ -1240,7 +1240,7 @@ namespace 上位机控制程序1.ReceiveDatas
             }
         }
 
-        public static void setDEQ(Struct_test.SynDEQ_Data deqData, int ch)
+        public static void setDEQ(SynDEQ_Data deqData, int ch)
         {
             // A sync without arrays has nothing to apply, so it is dropped before any field is
             // written.
@@ -1479,22 +1479,22 @@ namespace 上位机控制程序1.ReceiveDatas
             }
             else if (Marshal.SizeOf(typeof(SynData_Ixratra117)) == body.Length)
             {
-                SynData_Ixratra117 ixratra = (SynData_Ixratra117)UDP_tool.BytesToStuct(body, typeof(Struct_test.SynData_Ixratra117));
+                SynData_Ixratra117 ixratra = (SynData_Ixratra117)UDP_tool.BytesToStuct(body, typeof(SynData_Ixratra117));
                 RD_44.setSynData_IXRATRA117(ixratra);
             }
             else if (Marshal.SizeOf(typeof(SynData_Fentetro118)) == body.Length)
             {
-                SynData_Fentetro118 fentetro = (SynData_Fentetro118)UDP_tool.BytesToStuct(body, typeof(Struct_test.SynData_Fentetro118));
+                SynData_Fentetro118 fentetro = (SynData_Fentetro118)UDP_tool.BytesToStuct(body, typeof(SynData_Fentetro118));
                 RD_44.setSynData_Fentetro118(fentetro);
             }
             else if (Marshal.SizeOf(typeof(SynData_GALVEMEX)) == body.Length)
             {
-                SynData_GALVEMEX galvemex = (SynData_GALVEMEX)UDP_tool.BytesToStuct(body, typeof(Struct_test.SynData_GALVEMEX));
+                SynData_GALVEMEX galvemex = (SynData_GALVEMEX)UDP_tool.BytesToStuct(body, typeof(SynData_GALVEMEX));
                 RD_44.setSynData_GALVEMEX(galvemex);
             }
             else if (Marshal.SizeOf(typeof(SynData_DD)) == body.Length)
             {
-                SynData_DD dd = (SynData_DD)UDP_tool.BytesToStuct(body, typeof(Struct_test.SynData_DD));
+                SynData_DD dd = (SynData_DD)UDP_tool.BytesToStuct(body, typeof(SynData_DD));
                 RD_44.setSynData_DD(dd);
             }
         }

@@ -1240,7 +1240,7 @@ namespace 上位机控制程序1.Udp
         /// <param name="ch">通道</param>
         /// <param name="duan">段</param>
         /// <param name="obj">对象</param>
-        public static void SendStruct(Struct_test.Gongneng value, Struct_test.Responsed responsed, byte ch,Struct_test.in_out_flag flag, int link, object obj)
+        public static void SendStruct(Struct_test.Gongneng value, Struct_test.Responsed responsed, byte ch,Struct_test.in_out_flag flag, int link, object obj = null)
         {
             send(new Struct_test.structHeader
             {

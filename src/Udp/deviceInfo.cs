@@ -6,7 +6,6 @@ using System.Management;
 
 using System.Windows;
 using System.Windows.Controls;
-using 上位机控制程序1.Main_Fanctions;
 using System.Collections;
 using System.Windows.Automation.Peers;
 

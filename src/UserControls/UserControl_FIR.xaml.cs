@@ -304,7 +304,7 @@ namespace 上位机控制程序1.UserControls
                     str = UDP_tool.byteMerger(str, new byte[32 - str.Length]);
                 }
                 
-                FIR_DATA firdat = new FIR_DATA();
+                Struct_test.FIR_DATA firdat = new Struct_test.FIR_DATA();
                 
                 firdat.fir_data = fir;
                 firdat.fir_name = str;

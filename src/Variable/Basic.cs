@@ -188,7 +188,7 @@ namespace 上位机控制程序1.Variable
                                         UDP.isRefresh = false;
                                         UDP.refrash();
                                         MainWindow.TipMessage(1, "Connection is broken");
-                                        Variable.LinkFunction.Clear_Link();
+                                        LinkFunction.Clear_Link();
                                         MainWindow.cw.tabcontrol.SelectedIndex = 0;
                                         MainWindow.Sleep(20);
                                         MainWindow.cw.Close();

@@ -6,7 +6,6 @@ namespace 上位机控制程序1.Variable
     using System.Windows;
     using System.Windows.Controls.Primitives;
     using System.Windows.Data;
-    using 上位机控制程序1.Class;
     using 上位机控制程序1.Page;
     using 上位机控制程序1.Udp;
 
@@ -1049,12 +1048,12 @@ namespace 上位机控制程序1.Variable
             if (linkNum != 0)
             {
                 int[] linkTD = LinkFunction.getLinkTD(linkNum);
-                byte cpcr = Clipboard.getCHOutput(td).CPCR;
+                byte cpcr = 上位机控制程序1.Clipboard.getCHOutput(td).CPCR;
                 for (int i = 0; i < linkTD.Length; i++)
                 {
                     if (linkTD[i] != td)
                     {
-                        byte otherCpcr = Clipboard.getCHOutput(linkTD[i]).CPCR;
+                        byte otherCpcr = 上位机控制程序1.Clipboard.getCHOutput(linkTD[i]).CPCR;
                         if ((otherCpcr != cpcr) && ((otherCpcr == 0) || (cpcr == 0)))
                         {
                             // Clearing input_EQ on that channel's link record runs

@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media.Effects;
-using 上位机控制程序1.MyEvents;
 using 上位机控制程序1.MyTool;
 using 上位机控制程序1.MyWindows;
 
