@@ -157,11 +157,11 @@ namespace 上位机控制程序1
             switch (quanju1.Basic.ModeNumber)
             {
                 case 102:
-                    IFT1To2 ih = new IFT1To2();
+                    MainViews.Main_GainView ih = new MainViews.Main_GainView();
                     informations.Children.Add(ih);
-                    FlowChart.CH1To2_input Chi12 = new FlowChart.CH1To2_input();
+                    FlowChart.Flow118.GL212A_Flow_in Chi12 = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(Chi12);
-                    FlowChart.CH1To2_output outi12 = new FlowChart.CH1To2_output();
+                    FlowChart.Flow118.GL212A_Flow_out outi12 = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(outi12);
                     break;
                 case 103:
@@ -170,9 +170,9 @@ namespace 上位机控制程序1
                     {
                         IF1To3 iht = new IF1To3();
                         informations.Children.Add(iht);
-                        FlowChart.CH1To3_input Chi = new FlowChart.CH1To3_input();
+                        FlowChart.Flow118.GL212A_Flow_in Chi = new FlowChart.Flow118.GL212A_Flow_in();
                         this.liuchengtu.Children.Add(Chi);
-                        FlowChart.CH1To3_output outi = new FlowChart.CH1To3_output();
+                        FlowChart.Flow118.GL212A_Flow_out outi = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(outi);
                     }
                     else
@@ -182,35 +182,35 @@ namespace 上位机控制程序1
                         informations.Children.Add(iht);
                         FlowChart.Charge400_100_input charge = new FlowChart.Charge400_100_input();
                         this.liuchengtu.Children.Add(charge);
-                        FlowChart.Charge400_100_output charge_o = new FlowChart.Charge400_100_output();
+                        FlowChart.Flow118.GL212A_Flow_out charge_o = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(charge_o);
                     }
                     break;
                 case 203:
-                    IFT2To3 ih2 = new IFT2To3();
+                    MainViews.Main_GainView ih2 = new MainViews.Main_GainView();
                     informations.Children.Add(ih2);
-                    FlowChart.CH2To3_input Chi2 = new FlowChart.CH2To3_input();
+                    FlowChart.Flow118.GL212A_Flow_in Chi2 = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(Chi2);
-                    FlowChart.CH2To3_output ou2 = new FlowChart.CH2To3_output();
+                    FlowChart.Flow118.GL212A_Flow_out ou2 = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(ou2);
                     break;
                 case 80:
                     //8in8out主机
                     Information ih3 = new Information();
                     informations.Children.Add(ih3);
-                    FlowChart.CH8To8_User user = new FlowChart.CH8To8_User();
+                    FlowChart.Flow118.GL212A_Flow_in user = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(user);
-                    FlowChart.Ch8To8 Chi3 = new FlowChart.Ch8To8();
+                    FlowChart.Flow118.GL212A_Flow_out Chi3 = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(Chi3);
                     break;
                 default://4in4out主机
                     if (Uesr.ISVN(112))
                     {
-                        IFT44_IAG iht = new IFT44_IAG();
+                        MainViews.Main_GainView iht = new MainViews.Main_GainView();
                         informations.Children.Add(iht);
-                        FlowChart.Flow114.CH4To4_input_114 Chi = new FlowChart.Flow114.CH4To4_input_114();
+                        FlowChart.IXRATRA.IxratraInput_117 Chi = new FlowChart.IXRATRA.IxratraInput_117();
                         this.liuchengtu.Children.Add(Chi);
-                        FlowChart.Flow114.CH4To4_output_114 outi = new FlowChart.Flow114.CH4To4_output_114();
+                        FlowChart.Flow118.GL212A_Flow_out outi = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(outi);
                         // Returns so the generic 4-in/4-out controls below are not added as well.
                         return;
@@ -218,11 +218,11 @@ namespace 上位机控制程序1
 
 
 
-                    IFT44 ih11 = new IFT44();
+                    MainViews.Main_GainView ih11 = new MainViews.Main_GainView();
                     informations.Children.Add(ih11);
-                    FlowChart.CH4To4_input In1 = new FlowChart.CH4To4_input();
+                    FlowChart.Flow118.GL212A_Flow_in In1 = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In1);
-                    FlowChart.CH4To4_output out001 = new FlowChart.CH4To4_output();
+                    FlowChart.Flow118.GL212A_Flow_out out001 = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(out001);
                     break;
             }
@@ -238,11 +238,11 @@ namespace 上位机控制程序1
                 switch (quanju1.Basic.FlowNum)
                 {
                     case "A":
-                        IFT44 ih11 = new IFT44();
+                        MainViews.Main_GainView ih11 = new MainViews.Main_GainView();
                         informations.Children.Add(ih11);
-                        FlowChart.CH4To4_input In1 = new FlowChart.CH4To4_input();
+                        FlowChart.Flow118.GL212A_Flow_in In1 = new FlowChart.Flow118.GL212A_Flow_in();
                         this.liuchengtu.Children.Add(In1);
-                        FlowChart.CH4To4_output out001 = new FlowChart.CH4To4_output();
+                        FlowChart.Flow118.GL212A_Flow_out out001 = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(out001);
                         break;
                     case "B":
@@ -251,100 +251,94 @@ namespace 上位机控制程序1
                         {
                             if (Uesr.ISVN(117))
                             {
-                                UserControl main_B = new MainViews.Main_Whole_TY();
-                                // With a fixed minimum gain, the special main view replaces the
-                                // standard one created just above.
-                                if (MyTool.SoftwareTool.IsFixedMinGain())
-                                {
-                                    main_B = new MainViews.Main_Whole_Special();
-                                }
+                                UserControl main_B = new MainViews.Main_GainView();
                                 this.informations.Children.Add(main_B);
                                 FlowChart.IXRATRA.IxratraInput_117 input_B = new FlowChart.IXRATRA.IxratraInput_117();
                                 this.liuchengtu.Children.Add(input_B);
-                                FlowChart.IXRATRA.IxratraOutput_117 output_B = new FlowChart.IXRATRA.IxratraOutput_117();
+                                FlowChart.Flow118.GL212A_Flow_out output_B = new FlowChart.Flow118.GL212A_Flow_out();
                                 this.liuchengtu1.Children.Add(output_B);
                             }
                             else if (Uesr.ISVN(116))
                             {
-                                IFT44 ih_B = new IFT44();
+                                MainViews.Main_GainView ih_B = new MainViews.Main_GainView();
                                 informations.Children.Add(ih_B);
-                                FlowChart.CH4To4_input_IAG input_B = new FlowChart.CH4To4_input_IAG();
+                                FlowChart.IXRATRA.IxratraInput_117 input_B = new FlowChart.IXRATRA.IxratraInput_117();
                                 this.liuchengtu.Children.Add(input_B);
-                                FlowChart.Flow116.CH4To4_output_116 output_B = new FlowChart.Flow116.CH4To4_output_116();
+                                FlowChart.Flow118.GL212A_Flow_out output_B = new FlowChart.Flow118.GL212A_Flow_out();
                                 this.liuchengtu1.Children.Add(output_B);
                             }
                             else
                             {
-                                IFT44 ih_B = new IFT44();
+                                MainViews.Main_GainView ih_B = new MainViews.Main_GainView();
                                 informations.Children.Add(ih_B);
-                                FlowChart.CH4To4_input_IAG input_B = new FlowChart.CH4To4_input_IAG();
+                                FlowChart.IXRATRA.IxratraInput_117 input_B = new FlowChart.IXRATRA.IxratraInput_117();
                                 this.liuchengtu.Children.Add(input_B);
-                                FlowChart.CH4To4_output_IAG output_B = new FlowChart.CH4To4_output_IAG();
+                                FlowChart.Flow118.GL212A_Flow_out output_B = new FlowChart.Flow118.GL212A_Flow_out();
                                 this.liuchengtu1.Children.Add(output_B);
                             }
                             // This break leaves case B only when version 115 applies. Otherwise
                             // the 114 controls below are used.
                             break;
                         }
-                        IFT44_IAG iht = new IFT44_IAG();
+                        MainViews.Main_GainView iht = new MainViews.Main_GainView();
                         informations.Children.Add(iht);
-                        FlowChart.Flow114.CH4To4_input_114 Chi11 = new FlowChart.Flow114.CH4To4_input_114();
+                        FlowChart.IXRATRA.IxratraInput_117 Chi11 = new FlowChart.IXRATRA.IxratraInput_117();
                         this.liuchengtu.Children.Add(Chi11);
-                        FlowChart.Flow114.CH4To4_output_114 outi11 = new FlowChart.Flow114.CH4To4_output_114();
+                        FlowChart.Flow118.GL212A_Flow_out outi11 = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(outi11);
                         break;
                     case "C":
                         //自定义C协议
-                        IFT44 ih22 = new IFT44();
+                        MainViews.Main_GainView ih22 = new MainViews.Main_GainView();
                         informations.Children.Add(ih22);
-                        FlowChart.Device_DK_Input In = new FlowChart.Device_DK_Input();
+                        FlowChart.IXRATRA.IxratraInput_117 In = new FlowChart.IXRATRA.IxratraInput_117();
                         this.liuchengtu.Children.Add(In);
-                        FlowChart.Device_DK_Output output1 = new FlowChart.Device_DK_Output();
+                        FlowChart.Flow118.GL212A_Flow_out output1 = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(output1);
                         break;
                     case "D":
                         //自定义D协议m  
-                        IFT44 ih44 = new IFT44();
+                        MainViews.Main_GainView ih44 = new MainViews.Main_GainView();
                         informations.Children.Add(ih44);
-                        FlowChart.IXRATRA.Ixratra44Input In44 = new FlowChart.IXRATRA.Ixratra44Input();
+                        FlowChart.IXRATRA.IxratraInput_117 In44 = new FlowChart.IXRATRA.IxratraInput_117();
                         this.liuchengtu.Children.Add(In44);
-                        FlowChart.IXRATRA.Ixratra44Output output44 = new FlowChart.IXRATRA.Ixratra44Output();
+                        FlowChart.Flow118.GL212A_Flow_out output44 = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(output44);
                         break;
                     case "E":
                         //自定义E协议m  
                         infoBar.cb_sock.IsEnabled = false;
-                        IFT44 ih_E = new IFT44();
+                        MainViews.Main_GainView ih_E = new MainViews.Main_GainView();
                         informations.Children.Add(ih_E);
-                        FlowChart.HS.Device_ADK_Input In_E = new FlowChart.HS.Device_ADK_Input();
+                        FlowChart.IXRATRA.IxratraInput_117 In_E = new FlowChart.IXRATRA.IxratraInput_117();
                         this.liuchengtu.Children.Add(In_E);
-                        FlowChart.HS.Device_ADK_Output output_E = new FlowChart.HS.Device_ADK_Output();
+                        FlowChart.Flow118.GL212A_Flow_out output_E = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(output_E);
                         break;
                     case "F":
                         //自定义F协议m  
-                        IFT44 ih_F = new IFT44();
+                        MainViews.Main_GainView ih_F = new MainViews.Main_GainView();
                         informations.Children.Add(ih_F);
-                        FlowChart.Flow117.Whole1701_Input_117 In_F = new FlowChart.Flow117.Whole1701_Input_117();
+                        FlowChart.IXRATRA.IxratraInput_117 In_F = new FlowChart.IXRATRA.IxratraInput_117();
                         this.liuchengtu.Children.Add(In_F);
-                        FlowChart.Flow117.Whole1701_Output_117 output_F = new FlowChart.Flow117.Whole1701_Output_117();
+                        FlowChart.Flow118.GL212A_Flow_out output_F = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(output_F);
                         break;
                     case "G":
-                        UserControl main = new MainViews.Main_Whole_TY();
+                        UserControl main = new MainViews.Main_GainView();
                         this.informations.Children.Add(main);
                         FlowChart.IXRATRA.IxratraInput_117 Ixratra_input = new FlowChart.IXRATRA.IxratraInput_117();
                         liuchengtu.Children.Add(Ixratra_input);
 
-                        FlowChart.IXRATRA.IxratraOutput_117 Ixratra_Output = new FlowChart.IXRATRA.IxratraOutput_117();
+                        FlowChart.Flow118.GL212A_Flow_out Ixratra_Output = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(Ixratra_Output);
                         break;
                     case "H":
-                        UserControl main_Special = new MainViews.Main_Whole_Special();               
+                        UserControl main_Special = new MainViews.Main_GainView();               
                         this.informations.Children.Add(main_Special);
                         FlowChart.IXRATRA.IxratraInput_117 Ixratra_input_Special = new FlowChart.IXRATRA.IxratraInput_117();
                         liuchengtu.Children.Add(Ixratra_input_Special);
-                        FlowChart.Fentetro.FentetroOutput_118 Ixratra_Output_Special = new FlowChart.Fentetro.FentetroOutput_118();
+                        FlowChart.Flow118.GL212A_Flow_out Ixratra_Output_Special = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(Ixratra_Output_Special);
                         break;
                     case "I":
@@ -360,9 +354,9 @@ namespace 上位机控制程序1
                             main_pm = new MainViews.Main_GainView_NoInput();
                         }
                         this.informations.Children.Add(main_pm);
-                        FlowChart.Flow118.GALVEMEX_Flow_in In118 = new FlowChart.Flow118.GALVEMEX_Flow_in();
+                        FlowChart.Flow118.GL212A_Flow_in In118 = new FlowChart.Flow118.GL212A_Flow_in();
                         this.liuchengtu.Children.Add(In118);
-                        FlowChart.Flow118.GALVEMEX_Flow_out output118 = new FlowChart.Flow118.GALVEMEX_Flow_out();
+                        FlowChart.Flow118.GL212A_Flow_out output118 = new FlowChart.Flow118.GL212A_Flow_out();
                         this.liuchengtu1.Children.Add(output118);
                         break;
                     case "K":
@@ -389,7 +383,7 @@ namespace 上位机控制程序1
                     informations.Children.Add(iht_a);
                     if (Uesr.ISVN(116))
                     {
-                        FlowChart.Flow116.Q12D_input in_116 = new FlowChart.Flow116.Q12D_input();
+                        FlowChart.HS.Q12F_Input in_116 = new FlowChart.HS.Q12F_Input();
                         this.liuchengtu.Children.Add(in_116);
                     }
                     else
@@ -397,7 +391,7 @@ namespace 上位机控制程序1
                         FlowChart.Charge400_100_input In02_a = new FlowChart.Charge400_100_input();
                         this.liuchengtu.Children.Add(In02_a);                     
                     }
-                    UserControl out_a = new FlowChart.Charge400_100_output();
+                    UserControl out_a = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(out_a);
                     break;
                 case "b":
@@ -408,106 +402,102 @@ namespace 上位机控制程序1
                     }
                     else
                     {
-                        UserControl main_b = new IF1To1_2();
+                        UserControl main_b = new MainViews.Main_GainView();
                         this.informations.Children.Add(main_b);
                     }                                    
-                    FlowChart.CH1To3_input In_b = new FlowChart.CH1To3_input();
+                    FlowChart.Flow118.GL212A_Flow_in In_b = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In_b);
-                    FlowChart.CH1To3_output output_b = new FlowChart.CH1To3_output();
+                    FlowChart.Flow118.GL212A_Flow_out output_b = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_b);
                     break;
                 case "c":
-                    IFT1To2 iht_c = new IFT1To2();
+                    MainViews.Main_GainView iht_c = new MainViews.Main_GainView();
                     informations.Children.Add(iht_c);
-                    FlowChart.CH1To2_input In_c = new FlowChart.CH1To2_input();
+                    FlowChart.Flow118.GL212A_Flow_in In_c = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In_c);
-                    FlowChart.CH1To2_output output_c = new FlowChart.CH1To2_output();
+                    FlowChart.Flow118.GL212A_Flow_out output_c = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_c);
                     break;
                 case "d":
                     infoBar.cb_sock.IsEnabled = true;
-                    IFT2To3 iht_d = new IFT2To3();
+                    MainViews.Main_GainView iht_d = new MainViews.Main_GainView();
                     informations.Children.Add(iht_d);
-                    FlowChart.CH2To3_input In_d = new FlowChart.CH2To3_input();
+                    FlowChart.Flow118.GL212A_Flow_in In_d = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In_d);
-                    FlowChart.CH2To3_output output_d = new FlowChart.CH2To3_output();
+                    FlowChart.Flow118.GL212A_Flow_out output_d = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_d);
                     break;
                 case "e":
                     UserControl iht_e = new IF1To3();  
                     informations.Children.Add(iht_e);
-                    FlowChart.APF.BetaThree13_in In_e = new FlowChart.APF.BetaThree13_in();
+                    FlowChart.Flow118.GL212A_Flow_in In_e = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In_e);
-                    FlowChart.APF.BetaThree13_out output_e = new FlowChart.APF.BetaThree13_out();
+                    FlowChart.Flow118.GL212A_Flow_out output_e = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_e);
                     break;
                 case "f":
-                    UserControl iht_f = new IF1To1_2();
-                    if (Uesr.ISVN(117))
-                    {
-                        iht_f = new MainViews.Main_UniversalActive();
-                    }
+                    UserControl iht_f = new MainViews.Main_GainView();
                     informations.Children.Add(iht_f);
-                    FlowChart.Flow116.CH1To2_input_116 In_f = new FlowChart.Flow116.CH1To2_input_116();
+                    FlowChart.Flow118.GL212A_Flow_in In_f = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In_f);
-                    FlowChart.Flow116.CH1To2_output_116 output_f = new FlowChart.Flow116.CH1To2_output_116();
+                    FlowChart.Flow118.GL212A_Flow_out output_f = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_f);
                     break;
                 case "g":
-                    IF1To1_2 iht_g = new IF1To1_2();
+                    MainViews.Main_GainView iht_g = new MainViews.Main_GainView();
                     informations.Children.Add(iht_g);
-                    FlowChart.HS.Device_g_Input In_g = new FlowChart.HS.Device_g_Input();
+                    FlowChart.Flow118.GL212A_Flow_in In_g = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In_g);
-                    FlowChart.Flow116.CH1To2_output_116 output_g = new FlowChart.Flow116.CH1To2_output_116();
+                    FlowChart.Flow118.GL212A_Flow_out output_g = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_g);
                     break;
                 case "h":
                     infoBar.cb_sock.IsEnabled = true;
-                    UserControl iht_h = new MainViews.Main_UniversalActive();
+                    UserControl iht_h = new MainViews.Main_GainView();
                     informations.Children.Add(iht_h);
-                    FlowChart.Flow117.UniversalActive_Input_117 In_h = new FlowChart.Flow117.UniversalActive_Input_117();
+                    FlowChart.Flow118.GL212A_Flow_in In_h = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In_h);
-                    FlowChart.Flow117.UniversalActive_Output117 output_h = new FlowChart.Flow117.UniversalActive_Output117();
+                    FlowChart.Flow118.GL212A_Flow_out output_h = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_h);
                     break;
                 case "i":
                     infoBar.cb_sock.IsEnabled = true;
-                    UserControl iht_i = new MainViews.Main_LT110C_A();
+                    UserControl iht_i = new MainViews.Main_GainView();
                     informations.Children.Add(iht_i);
-                    FlowChart.HS.LT110C_A_Input In_i = new FlowChart.HS.LT110C_A_Input();
+                    FlowChart.Flow118.GL212A_Flow_in In_i = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In_i);
-                    FlowChart.HS.LT110C_A_Output output_i = new FlowChart.HS.LT110C_A_Output();
+                    FlowChart.Flow118.GL212A_Flow_out output_i = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_i);
                     break;
                 case "j":
-                    UserControl main_j = new MainViews.Main_M_One();
+                    UserControl main_j = new MainViews.Main_GainView();
                     informations.Children.Add(main_j);
-                    FlowChart.HS.HSM_One_Input In_j = new FlowChart.HS.HSM_One_Input();
+                    FlowChart.Flow118.GL212A_Flow_in In_j = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In_j);
-                    FlowChart.Flow116.CH1To2_output_116 output_j = new FlowChart.Flow116.CH1To2_output_116();
+                    FlowChart.Flow118.GL212A_Flow_out output_j = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_j);
                     break;
                 // Flows k and o add no output flow chart; Rank_set hides the output tab for them.
                 case "k":
-                    UserControl main_k = new MainViews.Main_Flow_k();
+                    UserControl main_k = new MainViews.Main_GainView();
                     this.informations.Children.Add(main_k);
                     FlowChart.Flow118.FlowLND In120 = new FlowChart.Flow118.FlowLND();
                     this.liuchengtu.Children.Add(In120);
                     break;
                 case "l":
-                    UserControl main_l = new MainViews.Main_UniversalActive();
+                    UserControl main_l = new MainViews.Main_GainView();
                     informations.Children.Add(main_l);
-                    FlowChart.HS.AT1800D_Input In_l = new FlowChart.HS.AT1800D_Input();
+                    FlowChart.Flow118.GL212A_Flow_in In_l = new FlowChart.Flow118.GL212A_Flow_in();
                     this.liuchengtu.Children.Add(In_l);
-                    FlowChart.HS.AT1800D_Output output_l = new FlowChart.HS.AT1800D_Output();
+                    FlowChart.Flow118.GL212A_Flow_out output_l = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_l);
                     break;
                 case "m":
-                    UserControl main_m = new MainViews.Main_Q12F();
+                    UserControl main_m = new MainViews.Main_GainView();
                     informations.Children.Add(main_m);
                     FlowChart.HS.Q12F_Input In_m = new FlowChart.HS.Q12F_Input();
                     this.liuchengtu.Children.Add(In_m);
-                    FlowChart.HS.Q12F_Output output_m = new FlowChart.HS.Q12F_Output();
+                    FlowChart.Flow118.GL212A_Flow_out output_m = new FlowChart.Flow118.GL212A_Flow_out();
                     this.liuchengtu1.Children.Add(output_m);
                     break;
                 case "n":
