@@ -828,11 +828,11 @@ namespace 上位机控制程序1.MyWindows1
             {
                 case 0:
                 case 1:
-                    rb_bridge1.IsEnabled = (loadV1 == 0 && loadV2 == 0);
+                    bt_bridge1.IsEnabled = (loadV1 == 0 && loadV2 == 0);
                     break;
                 case 2:
                 case 3:
-                    rb_bridge2.IsEnabled = (loadV3 == 0 && loadV4 == 0);
+                    bt_bridge2.IsEnabled = (loadV3 == 0 && loadV4 == 0);
                     break;
             }
         }

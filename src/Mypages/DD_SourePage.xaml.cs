@@ -59,12 +59,13 @@ namespace 上位机控制程序1.Mypages
             rb_1.IsChecked = !chData.IsBackup;
             rb_2.IsChecked = chData.IsBackup;
 
+            Priority = chData.AutoPriority1;
             setPriorityStr();
         }
 
         /// <summary>
         /// Only two orders exist, 0 (Analog first) and 1 (Dante first); each click toggles between
-        /// them. It starts at 0 and is not read back from the channel.
+        /// them. It starts from the channel's AutoPriority1 when the page loads.
         /// </summary>
         int Priority = 0;
         private void Priority_Click(object sender, RoutedEventArgs e)
