@@ -324,6 +324,7 @@ namespace Struct_test
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
         public byte[] Machine_Dname;        //32BYTE
         public Standby_data Standbys;
+        public Rotary_encoder_to_lock encoder_to_lock;
         public Input_signal_routing signal_routing;
         public Syncdata_ch_in data_in;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
