@@ -257,17 +257,29 @@ namespace 上位机控制程序1.Udp
                     //usb通讯部分
                     String ip= RECEIVE_IP.Address.ToString();
                     XQBW_Server.XQBW_Receive_Str(recvByte,RECEIVE_IP);
+                    parseMessage(recvByte, ip);
+                }
+                catch (Exception) {
+                }
+            }
+
+        }
+        /// <summary>
+        /// 解析收到的一帧, UDP与RS485共用(485的ip为"RS485-NNN")
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+        public static void parseMessage(byte[] recvByte, String ip) {
                     //长数据接收判断
                     if (isNotice_Longdata(recvByte, ip))
-                    { continue; }
+                    { return; }
 
                     //判断数据的正确性
                     if (setReceiveData(recvByte))
-                    { continue; }
+                    { return; }
 
                     //判断是否为本机的数据
                     if (!isSelfData(Receivedata))
-                    { continue; }
+                    { return; }
 
                     //解析数据
                     Struct_test.structHeader header= (Struct_test.structHeader)UDP_tool.BytesToStuct(Receivedata.Take(networkData_size).ToArray(), typeof(Struct_test.structHeader));
@@ -294,11 +306,6 @@ namespace 上位机控制程序1.Udp
                             NoClientDataSet(header, body, ip);
                         });
                     }
-                }
-                catch (Exception) {
-                }
-            }
-
         }
        
         /// <summary>
@@ -1086,6 +1093,8 @@ namespace 上位机控制程序1.Udp
     }
 
     public static void setACKIP(String ip) {
+        if (ip.StartsWith("RS485-"))
+        { ACK_IP = null; return; }  //485的应答由RS485发送
         if (Is_Remote)
         {
             ACK_IP = new IPEndPoint(IPAddress.Parse(ip), REMOTE_PORT);
