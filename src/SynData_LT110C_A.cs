@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Runtime.InteropServices;
-using System.Windows.Controls;
 
 namespace 上位机控制程序1
 {

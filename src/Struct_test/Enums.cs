@@ -98,13 +98,13 @@ namespace Struct_test
         dsp = 0,
         Run = 1,                    //设置
         GET_RESPONSE = 2,           //读取
+        读 = 2,
         Ack = 3,
         Error = 4,
-        读 = 5,
         invalid = 6,
-        resopn = 7,
-        response = 8,
-        Response = 9,
+        response = 8,               //需回复
+        Response = 8,
+        resopn = 8,
         NOT_Response = 10,
         发送无需回复 = 11
     }
@@ -115,16 +115,16 @@ namespace Struct_test
     public enum in_out_flag : byte
     {
         input = 0,
+        in_out_input_st = 0,
+        InSignal = 0,
+        in_str = 0,
+        NONE = 0,
         Output = 1,
-        in_out_input_st = 2,
-        output_st = 3,
-        InSignal = 4,
-        OutSignal = 5,
-        in_str = 6,
-        输出 = 7,
-        OutName = 8,
-        out_sign = 9,
-        NONE = 10
+        output_st = 1,
+        OutSignal = 1,
+        输出 = 1,
+        OutName = 1,
+        out_sign = 1
     }
 
     /// <summary>
