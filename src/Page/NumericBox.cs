@@ -8,9 +8,10 @@ using System.Globalization;
 namespace 上位机控制程序1.Page
 {
     /// <summary>
-    /// TextBox for the delay field. On focus loss or double-click it sends its text through the
-    /// DelayConversion found in its own Resources under "DelayConvert", which normalizes the text
-    /// to the current unit. The XAML must declare that resource on this control or the cast fails.
+    /// TextBox for a number with a unit (delay, gain, load, power). On focus loss or double-click
+    /// it reads the typed text into number and rewrites the text. A box that declares a
+    /// DelayConversion in its own Resources under "DelayConvert" goes through that converter;
+    /// every other box shows number followed by danwei and clamps what is typed to min..max.
     /// </summary>
     public class NumericBox : TextBox
     {
@@ -31,12 +32,68 @@ namespace 上位机控制程序1.Page
         /// Output_TongDao.DelayValue.
         /// </summary>
         public static readonly DependencyProperty numberProperty =
-            DependencyProperty.Register("number", typeof(double), typeof(NumericBox), new PropertyMetadata(0d));
+            DependencyProperty.Register("number", typeof(double), typeof(NumericBox), new PropertyMetadata(0d, numberChanged));
 
         public double number
         {
             get { return (double)GetValue(numberProperty); }
             set { SetValue(numberProperty, value); }
+        }
+
+        private double _min = double.MinValue;
+        private double _max = double.MaxValue;
+        private string _danwei = "";
+
+        /// <summary>
+        /// Lowest number a typed value is clamped to. No limit until a page sets it.
+        /// </summary>
+        public double min
+        {
+            get { return _min; }
+            set { _min = value; }
+        }
+
+        /// <summary>
+        /// Highest number a typed value is clamped to. No limit until a page sets it.
+        /// </summary>
+        public double max
+        {
+            get { return _max; }
+            set { _max = value; }
+        }
+
+        /// <summary>
+        /// Unit shown after the number, such as "ms", "m" or "ft". Changing it redraws the text.
+        /// </summary>
+        public string danwei
+        {
+            get { return _danwei; }
+            set
+            {
+                _danwei = value ?? "";
+                ShowNumber();
+            }
+        }
+
+        private static void numberChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((NumericBox)d).ShowNumber();
+        }
+
+        /// <summary>
+        /// Writes number into the text, through DelayConvert when the box declares it.
+        /// </summary>
+        private void ShowNumber()
+        {
+            DelayConversion dealy = this.Resources["DelayConvert"] as DelayConversion;
+            if (dealy != null)
+            {
+                Text = dealy.Convert((object)number, null, null, CultureInfo.CurrentCulture) as string;
+            }
+            else
+            {
+                Text = NumericText.Show(number, danwei, CultureInfo.CurrentCulture);
+            }
         }
                      
         protected override void OnKeyDown(KeyEventArgs e)
@@ -49,23 +106,32 @@ namespace 上位机控制程序1.Page
         {
             if (!_update)
             {
+                DelayConversion dealy = this.Resources["DelayConvert"] as DelayConversion;
+                if (dealy == null)
+                {
+                    number = NumericText.Read(Text, danwei, min, max, number, CultureInfo.CurrentCulture);
+                    ShowNumber();
+                    return;
+                }
                 // ConvertBack returns a boxed double, so the "as double?" cast succeeds. Unit-less
-                // text comes back as -99, not as the default value.
-                number = ((DelayConversion)(this.Resources["DelayConvert"])).ConvertBack(Text, typeof(double), null, CultureInfo.CurrentCulture) as double? ?? default(double);
-                Text = ((DelayConversion)(this.Resources["DelayConvert"])).Convert((object)number, null, null, CultureInfo.CurrentCulture) as string;
+                // text comes back as the -99 marker, which keeps the old number.
+                double I = dealy.ConvertBack(Text, typeof(double), null, CultureInfo.CurrentCulture) as double? ?? default(double);
+                if (I != -99)
+                {
+                    number = Math.Min(Math.Max(I, min), max);
+                }
+                Text = dealy.Convert((object)number, null, null, CultureInfo.CurrentCulture) as string;
             }
         }
 
         /// <summary>
-        /// Leaving the field rewrites the text as parse then format. "5 ms" becomes "5ms" rounded
-        /// to the 1/48 step, and text in frames is redisplayed as frames. This rewrites Text only;
-        /// it does not set number.
+        /// Leaving the field reads the text into number, then rewrites the text from number. With
+        /// DelayConvert "5ms" becomes 5 ms rounded to the 1/48 step and text in frames is
+        /// redisplayed as frames; without it "7.5ft" with danwei "ft" becomes 7.5, clamped.
         /// </summary>
         protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e){
             base.OnLostKeyboardFocus(e);
-            DelayConversion dealy = ((DelayConversion)(this.Resources["DelayConvert"]));
-            double I = dealy.ConvertBack(this.Text, typeof(double), null, System.Globalization.CultureInfo.CurrentCulture) as double? ?? default(double);
-            this.Text = dealy.Convert((object)I, null, null, System.Globalization.CultureInfo.CurrentCulture) as string;
+            UpdateNumber();
 
         }
 
@@ -75,9 +141,7 @@ namespace 上位机控制程序1.Page
         protected override void OnMouseDoubleClick(MouseButtonEventArgs e)
         {
             base.OnMouseDoubleClick(e);
-            DelayConversion dealy=((DelayConversion)(this.Resources["DelayConvert"]));
-            double I = dealy.ConvertBack(this.Text, typeof(double), null, System.Globalization.CultureInfo.CurrentCulture) as double? ?? default(double);
-            this.Text = dealy.Convert((object)I, null, null, System.Globalization.CultureInfo.CurrentCulture) as string;
+            UpdateNumber();
 
         }
     }
