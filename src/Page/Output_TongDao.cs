@@ -3038,7 +3038,7 @@ namespace 上位机控制程序1.Page
             }
             else if (jieshu == 8)
             {
-                double result = Math.Atan2((-5.126 / Omega + 21.85 / Omega3 - 21.85 / Omega5 + 5.126 / Omega7), (1 - 13.14 / Omega2 + 25.69 / Omega4 - 13.14 / Omega6 + 1 / Omega8));
+                double result = 0 - Math.Atan2((-5.126 / Omega + 21.85 / Omega3 - 21.85 / Omega5 + 5.126 / Omega7), (1 - 13.14 / Omega2 + 25.69 / Omega4 - 13.14 / Omega6 + 1 / Omega8));
                 return Return180H(result, jieshu, i, duan);
             }
             return 0;
@@ -3416,9 +3416,8 @@ namespace 上位机控制程序1.Page
                 BindingOperations.ClearBinding(My_EQs[i].EQ_Type, Selector.SelectedIndexProperty);
             }
             BindingOperations.ClearBinding(Delay, NumericBox.numberProperty);
-            // Uses Input_TongDao's property identifiers.
-            BindingOperations.ClearBinding(this, Input_TongDao.DelayValueProperty);
-            BindingOperations.ClearBinding(this, Input_TongDao.MuteProperty);
+            BindingOperations.ClearBinding(this, DelayValueProperty);
+            BindingOperations.ClearBinding(this, MuteProperty);
         }
         public bool IsAddThumb = false;
         /// <summary>
@@ -3448,11 +3447,11 @@ namespace 上位机控制程序1.Page
             if (canvas.IsMouseOver && IsAddThumb)
             {
                 Canvas.SetLeft(thumbs[Duannum_flag-1], Mouse.GetPosition(canvas).X);
-                EQ_duan_list[Duannum_flag].EQduan_Boost_value = YFordb(Canvas.GetTop(thumbs[Duannum_flag - 1]) + thumbs[Duannum_flag - 1].Height / 2 - canvas.ActualHeight / 2);
-                EQ_duan_list[Duannum_flag].EQduan_Hz_value = (int)Math.Round(XForHZ(Canvas.GetLeft(thumbs[Duannum_flag - 1]) + thumbs[Duannum_flag - 1].Width / 2), 0);
+                EQ_duan_list[Duannum_flag - 1].EQduan_Boost_value = YFordb(Canvas.GetTop(thumbs[Duannum_flag - 1]) + thumbs[Duannum_flag - 1].Height / 2 - canvas.ActualHeight / 2);
+                EQ_duan_list[Duannum_flag - 1].EQduan_Hz_value = (int)Math.Round(XForHZ(Canvas.GetLeft(thumbs[Duannum_flag - 1]) + thumbs[Duannum_flag - 1].Width / 2), 0);
                 
-                My_EQs[Duannum_flag - 1].Boost.Text = EQ_duan_list[Duannum_flag].EQduan_Boost_value.ToString();
-                My_EQs[Duannum_flag - 1].Fre.Text = EQ_duan_list[Duannum_flag].EQduan_Hz_value.ToString();
+                My_EQs[Duannum_flag - 1].Boost.Text = EQ_duan_list[Duannum_flag - 1].EQduan_Boost_value.ToString();
+                My_EQs[Duannum_flag - 1].Fre.Text = EQ_duan_list[Duannum_flag - 1].EQduan_Hz_value.ToString();
                 My_EQs[Duannum_flag - 1].Visibility = Visibility.Visible;
                 thumbs[Duannum_flag - 1].Visibility = Visibility.Visible;
                 IsAddThumb = false;

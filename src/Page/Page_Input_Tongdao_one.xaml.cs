@@ -1063,7 +1063,7 @@ namespace 上位机控制程序1.Page
                     Canvas.SetTop(thumbs[i], canvas1.ActualHeight / 2 + eq_math.dBForY(db) - thumbs[i].ActualHeight / 2);
                     eq_math.setPloyLine_one(i);
                     eq_math.setPloyLine(10);
-                    sh.Function_code = 0x21;
+                    sh.Function_code = 0x1f;
                     sh.Segment = (byte)i;
                     sh.Status_code = 0x01;
                     Struct_test.boost_data boost_Data = new Struct_test.boost_data();
@@ -1206,7 +1206,7 @@ namespace 上位机控制程序1.Page
                 Canvas.SetTop(thumbs[i], canvas1.ActualHeight / 2 + eq_math.dBForY(db) - thumbs[i].ActualHeight / 2);
                 eq_math.setPloyLine_one(i);
                 eq_math.setPloyLine(10);
-                sh.Function_code = 0x21;
+                sh.Function_code = 0x1f;
                 sh.Segment = (byte)i;
                 sh.Status_code = 0x01;
                 Struct_test.boost_data boost_Data = new Struct_test.boost_data();

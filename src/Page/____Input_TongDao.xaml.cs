@@ -2710,7 +2710,7 @@ namespace 上位机控制程序1.Page
             DependencyObject parentObject = VisualTreeHelper.GetParent(sel);
             ComboBox comboBox = GetChildObject<ComboBox>(parentObject, "EQ_Type");
             int Tag = Convert.ToInt32(comboBox.Tag);
-            if (My_EQs[Tag].EQ_Type.Tag.ToString() != "0" || My_EQs[Tag].EQ_Type.Tag.ToString() != (Duannum - 1).ToString())
+            if (My_EQs[Tag].EQ_Type.Tag.ToString() != "0" && My_EQs[Tag].EQ_Type.Tag.ToString() != (Duannum - 1).ToString())
             {
                 if (My_EQs[Tag].EQ_Type.SelectedIndex < 7 && My_EQs[Tag].EQ_Type.SelectedIndex >= 0)
                 {
@@ -3202,7 +3202,7 @@ namespace 上位机控制程序1.Page
             }
             else if (jieshu == 8)
             {
-                double result = Math.Atan2(-5.126 / Omega + 21.85 / Omega3 - 21.85 / Omega5 + 5.126 / Omega7, 1 - 13.14 / Omega2 + 25.69 / Omega4 - 13.14 / Omega6 + 1 / Omega8);
+                double result = 0 - Math.Atan2(-5.126 / Omega + 21.85 / Omega3 - 21.85 / Omega5 + 5.126 / Omega7, 1 - 13.14 / Omega2 + 25.69 / Omega4 - 13.14 / Omega6 + 1 / Omega8);
                 return Return180H(result, jieshu, i, duan);
             }
             return 0;
