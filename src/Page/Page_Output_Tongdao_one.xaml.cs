@@ -690,6 +690,7 @@ namespace 上位机控制程序1.Page
 
             for (int i = 0; i < 7; i++)
             {
+                canvas1.Children.Remove(thumbs_H[i]);
                 canvas1.Children.Add(thumbs_H[i]);
             }
             // From here on, send actually transmits.
