@@ -35,11 +35,6 @@ namespace 上位机控制程序1.F400_100
         public List<Thumb> thumbs = new List<Thumb>();
 
         /// <summary>
-        /// 为 1 时 send 不发送，同步数据写入页面期间由写入方置位。
-        /// </summary>
-        public int senddata_flag = 0;
-
-        /// <summary>
         /// 第一次 SizeChanged 画好画布后置 1，此前 send 不发送。
         /// </summary>
         private int init_flag = 0;
@@ -159,6 +154,8 @@ namespace 上位机控制程序1.F400_100
                 }
                 Canvas.SetTop(thumb, eq_math.canvas_ActualHeight / 2 - thumb.Height / 2);
                 Canvas.SetLeft(thumb, eq_math.canvas_ActualWidth / 7 * i);
+                eq_math.EQ_duan_list[i].EQduan_Hz = eq_math.canvas_ActualWidth / 7 * i + thumb.Width / 2;
+                eq_math.EQ_duan_list[i].EQduan_Boost = 0;
             }
         }
 
@@ -217,7 +214,7 @@ namespace 上位机控制程序1.F400_100
         }
 
         /// <summary>
-        /// 加载时按通道旁路状态设置曲线颜色和输入框，从滑块位置重算各段，再画曲线。同步数据写入后也可直接调用。
+        /// 加载时按通道旁路状态设置曲线颜色和输入框，从滑块位置重算各段，再画曲线。
         /// </summary>
         public void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
@@ -251,26 +248,6 @@ namespace 上位机控制程序1.F400_100
             }
             eq_math.setPloyLine_one(QuanJu.This_DUAN);
             eq_math.setPloyLine(7);
-        }
-
-        /// <summary>
-        /// 解开设备的类型编码：负数 n 表示旁路，类型为 -n-1。
-        /// </summary>
-        public void Init_Type()
-        {
-            for (int i = 0; i < 7; i++)
-            {
-                if (eq_math.EQ_duan_list[i].EQduan_type < 0)
-                {
-                    eq_math.EQ_duan_list[i].EQduan_type = eq_math.EQ_duan_list[i].EQduan_type * -1 - 1;
-                    eq_math.My_EQs[i].bypass_IsChecked = true;
-                }
-                else
-                {
-                    eq_math.My_EQs[i].bypass_IsChecked = false;
-                }
-                eq_math.My_EQs[i].EQ_Type.SelectedIndex = eq_math.EQ_duan_list[i].EQduan_type;
-            }
         }
 
         /// <summary>
@@ -647,12 +624,12 @@ namespace 上位机控制程序1.F400_100
         }
 
         /// <summary>
-        /// 页面建好（init_flag）之前和写入同步数据期间（senddata_flag）不发送。链接的通道只由当前通道发送。
+        /// 页面建好（init_flag）之前不发送。链接的通道只由当前通道发送。
         /// </summary>
         private void send(structHeader heder, object obj)
         {
             heder.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, heder.chx);
-            if (init_flag == 1 && senddata_flag == 0 && (heder.Link == 0 || heder.chx == QuanJu.This_TONGDAO))
+            if (init_flag == 1 && (heder.Link == 0 || heder.chx == QuanJu.This_TONGDAO))
             {
                 UDP.send(heder, obj);
             }
