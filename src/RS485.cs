@@ -196,6 +196,11 @@ namespace 上位机控制程序1
                         write(UDP_tool.StructToBytes(networkData), address);
                     }
                 }
+                else
+                {
+                    //设备的应答: UDP.send 按 SEND_IP 等待应答
+                    UDP_tool.jugeOutTime(UDP.SEND_IP.Address.ToString());
+                }
                 UDP.parseMessage(data, "RS485-" + address.ToString("000"));
             }
             catch (Exception)
