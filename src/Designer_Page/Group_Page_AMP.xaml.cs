@@ -136,14 +136,12 @@ namespace 上位机控制程序1.Designer_Page
             }
             LoadingWindow_Dot loadTip = new LoadingWindow_Dot();
             loadTip.showLoadTip_loading();
+            Control_Items.Remove(DCGItem);
             ReadGroupData(GroupTool.defaultPath);
             if (EQGTables.Count < 1)
             {
+                Control_Items.Add(DCGItem);
                 InitGroupItem(DCGItem);
-            }
-            else
-            {
-                Control_Items.Remove(DCGItem);
             }
             groupTable.requestMonitorData();
             loadTip.closeLoadTip();

@@ -18,8 +18,8 @@ namespace 上位机控制程序1.MyWindows1
         {
             InitializeComponent();
 
-            // The radio buttons bind to IpMode on this window. The binding is OneWay, so clicking
-            // a button never writes a new value back to IpMode.
+            // The radio buttons bind two-way to IpMode on this window, so the checked button
+            // is the mode that updateIPConfig sends.
             rb_ipmode1.DataContext = this;
             rb_ipmode2.DataContext = this;
 

@@ -1,0 +1,83 @@
+using System.Windows;
+using 上位机控制程序1.Mypages;
+using 上位机控制程序1.Variable;
+
+namespace 上位机控制程序1.MyWindows1
+{
+    /// <summary>
+    /// 装一个设置页的小窗口：信号源设置、输入动态 EQ、输出动态 EQ
+    /// </summary>
+    public partial class FrameWindow : Window
+    {
+        public FrameWindow()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// 在屏幕坐标 p 处打开输入通道的信号源设置页
+        /// </summary>
+        public void showDD_SourePage(Channels ch, Point p)
+        {
+            DD_SourePage page = new DD_SourePage();
+            page.setCHdata(ch);
+            frame.Content = page;
+            WindowStartupLocation = WindowStartupLocation.Manual;
+            Left = p.X;
+            Top = p.Y;
+            MainWindow.setOwner(this);
+            ShowDialog();
+        }
+
+        /// <summary>
+        /// 输入通道 ch(从 1 开始)的动态 EQ
+        /// </summary>
+        public void ShowDEQ_IAG(int ch)
+        {
+            Title = "DEQ " + ch;
+            grid_DEQ.DataContext = getInputDEQ(ch);
+            frame.Visibility = Visibility.Collapsed;
+            grid_DEQ.Visibility = Visibility.Visible;
+            MainWindow.setOwner(this);
+            ShowDialog();
+        }
+
+        /// <summary>
+        /// 输出通道 ch(从 1 开始)的多段压缩(动态 EQ)
+        /// </summary>
+        public void ShowDEQ_MIDARA(int ch)
+        {
+            Title = "DEQ " + ch;
+            DEQPage page = new DEQPage();
+            page.setDEQData(Clipboard.getCHOutput(ch - 1).DEQData);
+            frame.Content = page;
+            MainWindow.setOwner(this);
+            ShowDialog();
+        }
+
+        private DEQ_CH getInputDEQ(int ch)
+        {
+            switch (ch)
+            {
+                case 1:
+                    return QuanJu.CH1_DEQ;
+                case 2:
+                    return QuanJu.CH2_DEQ;
+                case 3:
+                    return QuanJu.CH3_DEQ;
+                case 4:
+                    return QuanJu.CH4_DEQ;
+                case 5:
+                    return QuanJu.CH5_DEQ;
+                case 6:
+                    return QuanJu.CH6_DEQ;
+                case 7:
+                    return QuanJu.CH7_DEQ;
+                case 8:
+                    return QuanJu.CH8_DEQ;
+                default:
+                    return null;
+            }
+        }
+    }
+}
