@@ -1,0 +1,42 @@
+using System;
+
+namespace 上位机控制程序1.Variable
+{
+    /// <summary>
+    /// 设备预设的名称，序号从1开始（最多40个）。设备回传Synchronous_storage时写入，关闭设备时清空。
+    /// </summary>
+    public class SaveNames_Info
+    {
+        private string[] names = new string[41];
+
+        public SaveNames_Info()
+        {
+            RestSaveNames();
+        }
+
+        public void setSaveName(int num, string name)
+        {
+            if (num < 1 || num >= names.Length)
+                return;
+            names[num] = name;
+        }
+
+        /// <summary>
+        /// 预设页面读取名称
+        /// </summary>
+        public string getSaveName(int num)
+        {
+            if (num < 1 || num >= names.Length)
+                return "";
+            return names[num];
+        }
+
+        public void RestSaveNames()
+        {
+            for (int i = 0; i < names.Length; i++)
+            {
+                names[i] = "";
+            }
+        }
+    }
+}
