@@ -111,7 +111,7 @@ namespace 上位机控制程序1
         /// 当前等待回复的设备、通道
         /// </summary>
         public static ReceiveInfo ReInfo = new ReceiveInfo();
-        public static Udp.XQBW_TCPServer XQBW_tcpSever = new Udp.XQBW_TCPServer();
+        public static Udp.XQBW_TCPServer XQBW_tcpSever;     //XQBW_Server.init 创建
         #endregion
 
         #region 拷贝缓存（等待回复：请求前写入"无回复"标记，回复到达时被覆盖）

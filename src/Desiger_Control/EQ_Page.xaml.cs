@@ -7,11 +7,12 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using 上位机控制程序1.MyTool;
+using 上位机控制程序1.Variable;
 
 namespace 上位机控制程序1.Desiger_Control
 {
     /// <summary>
-    /// 编组的EQ页：七段（HP、EQ1–EQ5、LP）曲线和编辑器。数据是编组表的 EQData，即七个 EQ_duan，
+    /// 编组的EQ页：七段（HP、EQ1–EQ5、LP）曲线和编辑器。数据是编组表的 EQData（EQGroup_Data 的七段），
     /// 编辑直接改写它们的 Hz、dB、Q、类型和旁路；发给设备由编组表的 sendEQData 做。
     /// 同一份数据还可以用 SetPreview 画成不能操作的缩略图。
     /// </summary>
@@ -31,10 +32,9 @@ namespace 上位机控制程序1.Desiger_Control
         private int This_DUAN = 0;
 
         /// <summary>
-        /// 七段数据（EQ_duan：EQduan_Hz_value 为 Hz，EQduan_Boost_value 为 dB，EQduan_type 为类型号，
-        /// bypass 为旁路）。
+        /// 七段数据（Freq 为 Hz，Boost 为 dB，Type 为类型号，Bypass 为旁路）。
         /// </summary>
-        public List<EQ_duan> Dot { get; set; }
+        public EQGroup_Data Dot { get; set; }
 
         public EQ_Page()
         {
@@ -116,7 +116,7 @@ namespace 上位机控制程序1.Desiger_Control
         /// <summary>
         /// 给页面一份七段数据并画出来。
         /// </summary>
-        public void SetEQData(List<EQ_duan> EQData)
+        public void SetEQData(EQGroup_Data EQData)
         {
             Dot = EQData;
             SetAll_line();
@@ -147,17 +147,17 @@ namespace 上位机控制程序1.Desiger_Control
                 return;
             }
             isLoading = true;
-            for (int i = 0; i < 7 && i < Dot.Count; i++)
+            for (int i = 0; i < 7 && i < Dot.Bands.Count; i++)
             {
-                EQ_duan data = Dot[i];
+                EQGroup_Band data = Dot.Bands[i];
                 My_EQ eq = eq_math.My_EQs[i];
-                eq.bypass_IsChecked = data.bypass;
-                eq.EQ_Type.SelectedIndex = data.EQduan_type;
-                eq.Fre.Text = ((int)data.EQduan_Hz_value).ToString();
-                eq.Boost.Text = data.EQduan_Boost_value.ToString();
-                eq.Q.Text = data.EQduan_Q.ToString();
-                eq_math.EQ_duan_list[i].EQduan_type = data.EQduan_type;
-                eq_math.EQ_duan_list[i].EQduan_Q = data.EQduan_Q;
+                eq.bypass_IsChecked = data.Bypass;
+                eq.EQ_Type.SelectedIndex = data.Type;
+                eq.Fre.Text = ((int)data.Freq).ToString();
+                eq.Boost.Text = data.Boost.ToString();
+                eq.Q.Text = data.Q.ToString();
+                eq_math.EQ_duan_list[i].EQduan_type = data.Type;
+                eq_math.EQ_duan_list[i].EQduan_Q = data.Q;
                 setPosition(i);
             }
             isLoading = false;
@@ -165,13 +165,13 @@ namespace 上位机控制程序1.Desiger_Control
         }
 
         /// <summary>
-        /// 由 Dot[i] 的 Hz、dB 算出画布上的位置，并移动滑块。频率按画布范围 20–20000 Hz 取值。
+        /// 由 Dot.Bands[i] 的 Hz、dB 算出画布上的位置，并移动滑块。频率按画布范围 20–20000 Hz 取值。
         /// </summary>
         private void setPosition(int i)
         {
-            double hz = Math.Min(Math.Max(Dot[i].EQduan_Hz_value, 20), 20000);
+            double hz = Math.Min(Math.Max(Dot.Bands[i].Freq, 20), 20000);
             eq_math.EQ_duan_list[i].EQduan_Hz = eq_math.HzForX(hz);
-            eq_math.EQ_duan_list[i].EQduan_Boost = (i == 0 || i == 6) ? 0 : eq_math.dBForY(Dot[i].EQduan_Boost_value);
+            eq_math.EQ_duan_list[i].EQduan_Boost = (i == 0 || i == 6) ? 0 : eq_math.dBForY(Dot.Bands[i].Boost);
             Canvas.SetLeft(thumbs[i], eq_math.EQ_duan_list[i].EQduan_Hz - thumbs[i].Width / 2);
             Canvas.SetTop(thumbs[i], eq_math.EQ_duan_list[i].EQduan_Boost + eq_math.canvas_ActualHeight / 2 - thumbs[i].Height / 2);
         }
@@ -236,7 +236,7 @@ namespace 上位机控制程序1.Desiger_Control
         {
             Thumb thumb = (Thumb)sender;
             int i = (int)thumb.Tag;
-            if (Dot == null || Dot[i].bypass)
+            if (Dot == null || Dot.Bands[i].Bypass)
             {
                 return;
             }
@@ -244,15 +244,15 @@ namespace 上位机控制程序1.Desiger_Control
             double y = Canvas.GetTop(thumb) + thumb.Height / 2 + e.VerticalChange - eq_math.canvas_ActualHeight / 2;
             x = Math.Min(Math.Max(x, 0), eq_math.canvas_ActualWidth);
             y = Math.Min(Math.Max(y, -eq_math.canvas_ActualHeight / 2), eq_math.canvas_ActualHeight / 2);
-            Dot[i].EQduan_Hz_value = Math.Round(eq_math.XForHZ(x), 0);
-            if (i != 0 && i != 6 && Dot[i].EQduan_type < 3)
+            Dot.Bands[i].Freq = Math.Round(eq_math.XForHZ(x), 0);
+            if (i != 0 && i != 6 && Dot.Bands[i].Type < 3)
             {
-                Dot[i].EQduan_Boost_value = eq_math.YFordb(y);
+                Dot.Bands[i].Boost = eq_math.YFordb(y);
             }
             This_DUAN = i;
             isLoading = true;
-            eq_math.My_EQs[i].Fre.Text = ((int)Dot[i].EQduan_Hz_value).ToString();
-            eq_math.My_EQs[i].Boost.Text = Dot[i].EQduan_Boost_value.ToString();
+            eq_math.My_EQs[i].Fre.Text = ((int)Dot.Bands[i].Freq).ToString();
+            eq_math.My_EQs[i].Boost.Text = Dot.Bands[i].Boost.ToString();
             isLoading = false;
             setPosition(i);
             drawLines();
@@ -266,12 +266,12 @@ namespace 上位机控制程序1.Desiger_Control
                 return;
             }
             int i = Convert.ToInt32(comboBox.Tag);
-            Dot[i].EQduan_type = comboBox.SelectedIndex;
+            Dot.Bands[i].Type = comboBox.SelectedIndex;
             eq_math.EQ_duan_list[i].EQduan_type = comboBox.SelectedIndex;
             // 参量段中没有增益的类型回到 0 dB。
             if (i != 0 && i != 6 && comboBox.SelectedIndex >= 3)
             {
-                Dot[i].EQduan_Boost_value = 0;
+                Dot.Bands[i].Boost = 0;
                 eq_math.My_EQs[i].Boost.Text = "0";
             }
             This_DUAN = i;
@@ -289,7 +289,7 @@ namespace 上位机控制程序1.Desiger_Control
             {
                 return;
             }
-            Dot[i].bypass = checkBox.IsChecked == true;
+            Dot.Bands[i].Bypass = checkBox.IsChecked == true;
             drawLines();
         }
 
@@ -329,13 +329,13 @@ namespace 上位机控制程序1.Desiger_Control
             switch (textBox.Name)
             {
                 case "Fre":
-                    Dot[i].EQduan_Hz_value = value;
+                    Dot.Bands[i].Freq = value;
                     break;
                 case "Boost":
-                    Dot[i].EQduan_Boost_value = value;
+                    Dot.Bands[i].Boost = value;
                     break;
                 case "Q":
-                    Dot[i].EQduan_Q = value;
+                    Dot.Bands[i].Q = value;
                     eq_math.EQ_duan_list[i].EQduan_Q = value;
                     break;
             }

@@ -49,7 +49,11 @@ namespace Struct_test
         public byte Output_num;             //输出通道数
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
         public byte[] Machine_model;        //16BYTE 型号
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 12)]
-        public byte[] Machine_version;      //12BYTE 版本号
+        public byte Version_num;            //协议版本 Device_VN
+        public byte DVN_number;             //硬件版本
+        public byte Max_gain;               //最大增益 dB
+        public byte Line_mode;              //线路模式
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+        public byte[] Device_version;       //8BYTE 固件版本号
     };
 }

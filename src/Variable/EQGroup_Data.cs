@@ -1,18 +1,17 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 
 namespace 上位机控制程序1.Variable
 {
     /// <summary>
-    /// 组EQ：10段，发给组内各通道的输入EQ。随组保存到.sg文件（XAML序列化）。
+    /// 组EQ：7段（HP、EQ1–EQ5、LP，同编组EQ页），发给组内各通道的输入EQ。随组保存到.sg文件（XAML序列化）。
     /// </summary>
     public class EQGroup_Data
     {
         /// <summary>
-        /// 默认的10个频点（倍频程）
+        /// 默认的7个频点
         /// </summary>
-        private static readonly double[] defaultFreqs = { 31, 63, 125, 250, 500, 1000, 2000, 4000, 8000, 16000 };
+        private static readonly double[] defaultFreqs = { 20, 100, 315, 1000, 3150, 10000, 20000 };
 
         public List<EQGroup_Band> Bands { get; set; }
 
@@ -60,52 +59,15 @@ namespace 上位机控制程序1.Variable
     /// <summary>
     /// 组EQ的一段
     /// </summary>
-    public class EQGroup_Band : INotifyPropertyChanged
+    public class EQGroup_Band
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        private int type;
-        private double freq;
-        private double boost;
-        private double q;
-        private bool bypass;
-
         /// <summary>
         /// 滤波器类型序号，同EQ页面的下拉列表
         /// </summary>
-        public int Type
-        {
-            get { return type; }
-            set { type = value; OnPropertyChanged("Type"); }
-        }
-        public double Freq
-        {
-            get { return freq; }
-            set { freq = value; OnPropertyChanged("Freq"); }
-        }
-        public double Boost
-        {
-            get { return boost; }
-            set { boost = value; OnPropertyChanged("Boost"); }
-        }
-        public double Q
-        {
-            get { return q; }
-            set { q = value; OnPropertyChanged("Q"); }
-        }
-        public bool Bypass
-        {
-            get { return bypass; }
-            set { bypass = value; OnPropertyChanged("Bypass"); }
-        }
-
-        private void OnPropertyChanged(string name)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new PropertyChangedEventArgs(name));
-            }
-        }
+        public int Type { get; set; }
+        public double Freq { get; set; }
+        public double Boost { get; set; }
+        public double Q { get; set; }
+        public bool Bypass { get; set; }
     }
 }

@@ -31,8 +31,8 @@ namespace 上位机控制程序1.Variable
                 Main_DeivesData.Add(device);
             }
             device.IP = ip;
-            device.AutoName = Clipboard.BytestoString(info.Device_name);
-            device.Model = Clipboard.BytestoString(info.Model_name);
+            device.AutoName = Clipboard.BytestoString(info.Machine_Dname);
+            device.Model = Clipboard.BytestoString(info.Machine_model);
             device.Name = device.Model;
             device.FlowNum = ((char)info.Flow_num).ToString();
             device.ModeNumber = UDP.ReceiveModeNumber;
