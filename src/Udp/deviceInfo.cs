@@ -5,9 +5,7 @@ using System.Net.Sockets;
 using System.Management;
 
 using System.Windows;
-using System.Windows.Controls;
 using System.Collections;
-using System.Windows.Automation.Peers;
 
 namespace 上位机控制程序1.Udp
 {
