@@ -718,6 +718,11 @@ namespace 上位机控制程序1
                     }
 
                     break;
+                case "Link": //通道联动
+                    LinkWindows linkWindow = new LinkWindows();
+                    MainWindow.setOwner(linkWindow);
+                    linkWindow.ShowDialog();
+                    break;
                 default:
                     // For theme and language items, setting IsChecked is enough: the two-way
                     // binding pushes the choice into Basic1.

@@ -209,6 +209,8 @@ namespace 上位机控制程序1
             if (QuanJu.TestFalge)
             {
                 VirtualDevice_Info info = demoTable.addVirtualDevice("Demo", "Demo 4x4", "B", 39, 4, 4, 0);
+                // 与虚拟设备窗口的 MAC-0001 等区分开，否则会覆盖或删掉同 MAC 的虚拟设备行
+                info.VirtualMAC = "MAC-Demo";
                 demoRows.Add(info);
                 main_Table.addVirtualDeives(info);
             }

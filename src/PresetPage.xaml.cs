@@ -24,7 +24,7 @@ namespace 上位机控制程序1
                 StackPanel item = new StackPanel { Orientation = Orientation.Horizontal };
                 item.Children.Add(new TextBlock { Text = i.ToString(), Width = 40 });
                 TextBlock name = new TextBlock();
-                name.SetBinding(TextBlock.TextProperty, new Binding("saveNames.Name" + i) { Source = quanju, Mode = BindingMode.OneWay });
+                name.SetBinding(TextBlock.TextProperty, new Binding("saveNames[" + i + "]") { Source = quanju, Mode = BindingMode.OneWay });
                 item.Children.Add(name);
                 names.Add(name);
                 lb_preset.Items.Add(item);

@@ -68,10 +68,11 @@ namespace 上位机控制程序1
         public static Channels_out CH_out8 = new Channels_out(8);
 
         /// <summary>
-        /// 链接时各通道的属性绑定到这两个对象，由LinkFunction设置它们的值
+        /// 链接时各通道的属性绑定到这两个对象，由LinkFunction设置它们的值。
+        /// 通道号为-1（不是某一路）：它们发送时LinkFunction.getLinkNum返回整组的链接掩码
         /// </summary>
-        public static Channels CH_link_in = new Channels(1);
-        public static Channels_out CH_links_out = new Channels_out(1);
+        public static Channels CH_link_in = new Channels(0);
+        public static Channels_out CH_links_out = new Channels_out(0);
 
         public static DEQ_CH CH1_DEQ = new DEQ_CH(1);
         public static DEQ_CH CH2_DEQ = new DEQ_CH(2);

@@ -1042,7 +1042,7 @@ namespace 上位机控制程序1.Udp
         if (ip == "")
         { return; }
             if (Is_RemoteServe) {
-                ip = "203.0.113.10";
+                ip = new Configs().GetConfig("RemoteServeIP") ?? ip;    //中转服务器地址由设置(Config.ini)给出
             }
             if (ip.IndexOf("RS485-")!=-1)
         {

@@ -86,6 +86,7 @@ namespace 上位机控制程序1.Variable
             device.Model = vinfo.VirtualModel;
             device.Name = vinfo.VirtualModel;
             device.FlowNum = vinfo.VirtualFlow;
+            device.ModeNumber = vinfo.ModeNumber;
             device.InputTD = vinfo.InTD;
             device.OutputTD = vinfo.OutTD;
             device.MaxGain = vinfo.MaxGain;

@@ -28,6 +28,10 @@ namespace 上位机控制程序1.Variable
         /// </summary>
         public string DeviceMAC { get; set; }
         public byte[] SynData { get; set; }
+        /// <summary>
+        /// 下载同步数据时绑定设备的模式号，打开虚拟设备时按它解析SynData
+        /// </summary>
+        public int ModeNumber { get; set; }
 
         public VirtualDevice_Info()
         {
@@ -73,6 +77,11 @@ namespace 上位机控制程序1.Variable
             if (QuanJu.CopySync != null)
             {
                 SynData = QuanJu.CopySync;
+                Device_Info device = MainWindow.main_Table.getDeiveInfo_MAC(DeviceMAC);
+                if (device != null)
+                {
+                    ModeNumber = device.ModeNumber;
+                }
             }
         }
     }
