@@ -61,6 +61,14 @@ namespace 上位机控制程序1.Tests
         }
 
         [Fact]
+        public void A_reply_names_its_channel_and_the_channels_linked_to_it()
+        {
+            // The link mask of a header (LinkFunction.getLinkNum) has bit n for channel n.
+            UDP_tool.getTDsforheader(new structHeader { chx = 1, Link = 0b1001 });
+            Assert.Equal(new[] { 0, 1, 3 }, UDP_tool.TDs);
+        }
+
+        [Fact]
         public void The_frame_parts_have_the_sizes_UDP_cuts_them_at()
         {
             Assert.Equal(networkData_size, Marshal.SizeOf(typeof(networkData)));

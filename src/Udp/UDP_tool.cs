@@ -83,7 +83,7 @@ namespace 上位机控制程序1.Udp
         /// </summary>
         public static void getTDsforheader(Struct_test.structHeader header)
         {
-            TDs = Enumerable.Range(0, 32).Where(i => i == header.chx || ((header.Link >> i) & 1) == 1).ToArray();
+            TDs = LinkFunction.getLinkTD(header.Link | (1 << header.chx));
         }
 
         /// <summary>
