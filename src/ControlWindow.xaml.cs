@@ -662,6 +662,13 @@ namespace 上位机控制程序1
             bind_zt2.Converter = new fromat_radio();
             bind_zt2.ConverterParameter = 2;
             this.MI_tm2.SetBinding(MenuItem.IsCheckedProperty, bind_zt2);
+
+            //测试用的两个EQ窗口菜单只在测试模式(Ctrl+Alt+S/T)下显示
+            System.Windows.Data.Binding bind_test = new System.Windows.Data.Binding("isTestModle");
+            bind_test.Source = QuanJu.Basic1;
+            bind_test.Converter = new BooleanToVisibilityConverter();
+            this.MI_test1.SetBinding(MenuItem.VisibilityProperty, bind_test);
+            this.MI_test2.SetBinding(MenuItem.VisibilityProperty, bind_test);
         }
 
         //读文件
@@ -1006,6 +1013,10 @@ namespace 上位机控制程序1
         private void MenuItem6666_Click(object sender, RoutedEventArgs e)
         {
             EQWindow_Output_TongDao window = new EQWindow_Output_TongDao();           
+            // Init 按这些值建通道页和Global页：输出通道，每页显示的段数同Output_TongDao默认
+            window.isInput = false;
+            window.Duannum_flag = 10;
+            window.Init();
             window.Show();
 
         }
@@ -1017,6 +1028,8 @@ namespace 上位机控制程序1
         private void MenuItemtest2_Click(object sender, RoutedEventArgs e)
         {            
             EQWindow_Input_TongDao window = new EQWindow_Input_TongDao();
+            window.Duannum_flag = 10;
+            window.Init();
             window.Show();
         }
 

@@ -192,6 +192,11 @@ namespace 上位机控制程序1
         public static F400_100.EQWindow_400_100 inputWindow400_100;
         public static F400_100.EQWindow_LND EQW_LND;
         /// <summary>
+        /// 同步数据写入输出EQ的窗口（outputWindow/outputWindow_YW/outputWindow10），输出流程图的EQ按钮打开它；
+        /// 每次打开设备时回到outputWindow10
+        /// </summary>
+        public static System.Windows.Window outputEQWindow;
+        /// <summary>
         /// EQ链接时各通道页面绑定到的共用页面
         /// </summary>
         public static Page_Input_Tongdao_one allInput_tongdao_one;
@@ -267,6 +272,7 @@ namespace 上位机控制程序1
                 inputWindow400_100 = new F400_100.EQWindow_400_100();
                 EQW_LND = new F400_100.EQWindow_LND();
             }
+            outputEQWindow = outputWindow10;
         }
 
         /// <summary>

@@ -43,13 +43,15 @@ namespace 上位机控制程序1.MyWindows1
         }
 
         /// <summary>
-        /// 输出通道 ch(从 1 开始)的多段压缩(动态 EQ)
+        /// 输出通道 ch(从 1 开始)的多段压缩(动态 EQ)：LimiterPage 打开在该通道的多段压缩页，
+        /// 它的 Back 按钮回到各输出的限幅器(LimiterWindow 打开这里之前已经关闭)
         /// </summary>
         public void ShowDEQ_MIDARA(int ch)
         {
             Title = "DEQ " + ch;
-            DEQPage page = new DEQPage();
-            page.setDEQData(Clipboard.getCHOutput(ch - 1).DEQData);
+            LimiterPage page = new LimiterPage();
+            page.TC_DEQ.SelectedIndex = ch - 1;
+            page.bt_DEQ.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
             frame.Content = page;
             MainWindow.setOwner(this);
             ShowDialog();

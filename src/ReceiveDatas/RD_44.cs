@@ -65,6 +65,7 @@ namespace 上位机控制程序1.ReceiveDatas
                         return;
                 }
                 Syncdata_ch Scs = SB.Syncs[i];
+                QuanJu.outputEQWindow = QuanJu.outputWindow;
                 QuanJu.input_Data.Add(Scs.filter_in);
                 QuanJu.output_Data.Add(Scs.filter_out);
 

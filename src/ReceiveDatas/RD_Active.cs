@@ -457,6 +457,7 @@ namespace 上位机控制程序1.ReceiveDatas
                 }
                 //接收10段
                 Synch_LT110C_A synch = synData.Syncs[i];
+                QuanJu.outputEQWindow = QuanJu.outputWindow;
                 QuanJu.input_Data.Add(synch.filter_in);
                 QuanJu.output_Data.Add(synch.filter_out);
                 //率输出

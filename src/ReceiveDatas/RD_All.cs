@@ -989,6 +989,7 @@ namespace 上位机控制程序1.ReceiveDatas
                 RD_Active.setCH_EQLND(ch, filterData_7);
                 return;
             }
+            QuanJu.outputEQWindow = QuanJu.outputWindow;
             switch (ch)
             {
                 case 0:

@@ -16,6 +16,7 @@ namespace 上位机控制程序1.ReceiveDatas
                 RD_All.Input_eq(SB.filter_in[i], (byte)i);
                 RD_All.page_Input_eq(SB.filter_in[i], i);
             }
+            QuanJu.outputEQWindow = QuanJu.outputWindow_YW;
             for (int i = 0; i < 3; i++)
             {
                 RD_12.setCH_out(SB.data_out[i], i);

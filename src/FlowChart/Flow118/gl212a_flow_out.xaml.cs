@@ -85,6 +85,7 @@ namespace 上位机控制程序1.FlowChart.Flow118
                 #region 输出EQ按钮
                 case ("out1_EQ"):
                     {
+                        if (showOutputEQ(0)) break;
                         // One shared output window serves all four channels, so the title, tab and
                         // current channel must be set before each ShowDialog. Only output 1 also
                         // reloads its first tab here.
@@ -99,6 +100,7 @@ namespace 上位机控制程序1.FlowChart.Flow118
                     break;
                 case ("out2_EQ"):
                     {
+                        if (showOutputEQ(1)) break;
                         QuanJu.outputWindow10.T_name.SetResourceReference(TextBlock.TextProperty, "out2");
                         QuanJu.outputWindow10.tabcontrol.SelectedIndex = 1;
                         QuanJu.This_TONGDAO = 1;
@@ -108,6 +110,7 @@ namespace 上位机控制程序1.FlowChart.Flow118
                     break;
                 case ("out3_EQ"):
                     {
+                        if (showOutputEQ(2)) break;
                         QuanJu.outputWindow10.T_name.SetResourceReference(TextBlock.TextProperty, "out3");
                         QuanJu.outputWindow10.tabcontrol.SelectedIndex = 2;
                         QuanJu.This_TONGDAO = 2;
@@ -117,6 +120,7 @@ namespace 上位机控制程序1.FlowChart.Flow118
                     break;
                 case ("out4_EQ"):
                     {
+                        if (showOutputEQ(3)) break;
                         QuanJu.outputWindow10.T_name.SetResourceReference(TextBlock.TextProperty, "out4");
                         QuanJu.outputWindow10.tabcontrol.SelectedIndex = 3;
                         QuanJu.This_TONGDAO = 3;
@@ -155,6 +159,36 @@ namespace 上位机控制程序1.FlowChart.Flow118
                 default:
                     break;
             }
+        }
+
+        /// <summary>
+        /// 同步把输出EQ写进了7段窗口(outputWindow)或YW窗口时打开那个窗口并返回true；
+        /// 写进10段窗口时返回false，按钮照原样打开outputWindow10
+        /// </summary>
+        private bool showOutputEQ(int ch)
+        {
+            TabControl tc = null;
+            TextBlock tn = null;
+            if (QuanJu.outputEQWindow == QuanJu.outputWindow)
+            {
+                tc = QuanJu.outputWindow.tabcontrol;
+                tn = QuanJu.outputWindow.T_name;
+            }
+            else if (QuanJu.outputEQWindow == QuanJu.outputWindow_YW)
+            {
+                tc = QuanJu.outputWindow_YW.tabcontrol;
+                tn = QuanJu.outputWindow_YW.T_name;
+            }
+            if (tc == null)
+            {
+                return false;
+            }
+            // 同outputWindow10：先设标题、页签和当前通道(从0开始)，再ShowDialog
+            tn.SetResourceReference(TextBlock.TextProperty, "out" + (ch + 1));
+            tc.SelectedIndex = ch;
+            QuanJu.This_TONGDAO = (sbyte)ch;
+            QuanJu.outputEQWindow.ShowDialog();
+            return true;
         }
 
         #region  滚轮改变增益
@@ -410,6 +444,10 @@ namespace 上位机控制程序1.FlowChart.Flow118
             InTD = quan.Basic.InputTDNum;//从本机获取通道数目
             OutTD = quan.Basic.OutTDNum;
             Bindings();
+            for (int i = 0; i < 4; i++)
+            {
+                Binding_IsEnabled1(i);
+            }
             TongDaoShow();
         }
 
