@@ -1,5 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
 
 namespace 上位机控制程序1.MyControls1
 {
@@ -121,6 +123,31 @@ namespace 上位机控制程序1.MyControls1
             // Checking the radio for the current type (as setRadio does) changes nothing, so
             // nothing is sent.
             SignalType = int.Parse(rb.Tag.ToString());
+        }
+
+        /// <summary>
+        /// 打开本通道的音源设置（各音源的延时/增益匹配、AUTO 优先级、备份、阈值），显示同本框
+        /// </summary>
+        private void bt_set_Click(object sender, RoutedEventArgs e)
+        {
+            // Placed at the mouse as DD_SoureView places the DD source page.
+            Point p = Mouse.GetPosition(Window.GetWindow(this));
+            p.X = Window.GetWindow(this).Left + p.X - 135;
+            p.Y = Window.GetWindow(this).Top + p.Y;
+            // The owner binds SignalType to its channel (chN.SignalType), so that binding names
+            // the channel this box edits.
+            Variable.Channels ch = BindingOperations.GetBindingExpression(this, SignalTypeProperty).ResolvedSource as Variable.Channels;
+            SoundSoure_All1 all = new SoundSoure_All1();
+            all.setAES_Str(Str_AES3);
+            if (Str_Auto == "Backup")
+            {
+                all.setPriorityVisibility(true);
+            }
+            if (Ra_auto.Visibility != Visibility.Visible)
+            {
+                all.hiddenSoureAuto();
+            }
+            new MyWindows1.FrameWindow().showSoundSoure_All1(all, ch, p);
         }
     }
 }

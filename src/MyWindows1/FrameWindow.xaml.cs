@@ -1,4 +1,6 @@
 using System.Windows;
+using System.Windows.Data;
+using 上位机控制程序1.MyControls1;
 using 上位机控制程序1.Mypages;
 using 上位机控制程序1.Variable;
 
@@ -22,6 +24,31 @@ namespace 上位机控制程序1.MyWindows1
             DD_SourePage page = new DD_SourePage();
             page.setCHdata(ch);
             frame.Content = page;
+            WindowStartupLocation = WindowStartupLocation.Manual;
+            Left = p.X;
+            Top = p.Y;
+            MainWindow.setOwner(this);
+            ShowDialog();
+        }
+
+        /// <summary>
+        /// 在屏幕坐标 p 处打开输入通道的音源设置 all，它的属性双向绑定到通道 ch 的同名属性
+        /// </summary>
+        public void showSoundSoure_All1(SoundSoure_All1 all, Channels ch, Point p)
+        {
+            // Dante is Dig in Channels. AutoPriority3 is worked out by the control and has no
+            // channel property.
+            DependencyProperty[] dps = { SoundSoure_All1.SignalTypeProperty, SoundSoure_All1.Delay_AnaProperty, SoundSoure_All1.Delay_DanteProperty, SoundSoure_All1.Delay_AESProperty,
+                SoundSoure_All1.Gain_AnaProperty, SoundSoure_All1.Gain_DanteProperty, SoundSoure_All1.Gain_AESProperty,
+                SoundSoure_All1.AutoPriority1Property, SoundSoure_All1.AutoPriority2Property, SoundSoure_All1.IsBackupProperty, SoundSoure_All1.AutoThresholdProperty };
+            foreach (DependencyProperty dp in dps)
+            {
+                all.SetBinding(dp, new Binding(dp.Name.Replace("Dante", "Dig")) { Source = ch, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+            }
+            // The priorities have no change callback in Channels; refreshing IsBackup sends the
+            // new order, as DD_SourePage does.
+            all.AutoPriorityChange += delegate { Clipboard.refrashDependencyProperty(ch, Channels.IsBackupProperty); };
+            frame.Content = all;
             WindowStartupLocation = WindowStartupLocation.Manual;
             Left = p.X;
             Top = p.Y;
