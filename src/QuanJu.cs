@@ -193,7 +193,11 @@ namespace 上位机控制程序1
         public static F400_100.EQWindow_400_100 inputWindow400_100;
         public static F400_100.EQWindow_LND EQW_LND;
         /// <summary>
-        /// 同步数据写入输出EQ的窗口（outputWindow/outputWindow_YW/outputWindow10），输出流程图的EQ按钮打开它；
+        /// 老1进2出的高低音分频输出EQ窗口，承载 Output_tongdao
+        /// </summary>
+        public static Window_Output.OutputWindow_HL outputWindow_HL;
+        /// <summary>
+        /// 同步数据写入输出EQ的窗口（outputWindow/outputWindow_YW/outputWindow10/outputWindow_HL），输出流程图的EQ按钮打开它；
         /// 每次打开设备时回到outputWindow10
         /// </summary>
         public static System.Windows.Window outputEQWindow;
@@ -272,6 +276,7 @@ namespace 上位机控制程序1
                 outputWindow_YW = new Window_Output.OutputWindow_YW();
                 inputWindow400_100 = new F400_100.EQWindow_400_100();
                 EQW_LND = new F400_100.EQWindow_LND();
+                outputWindow_HL = new Window_Output.OutputWindow_HL();
             }
             outputEQWindow = outputWindow10;
         }

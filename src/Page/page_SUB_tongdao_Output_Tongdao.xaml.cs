@@ -36,6 +36,11 @@ namespace 上位机控制程序1.Page
             // 0x55 is the header byte on every packet. Several handlers set it again before
             // sending.
             sh.Head = 0x55;
+            // The 7 band editors of H, C and L belong to QuanJu's three EQ_Maths, which draw the
+            // curves and which every handler below reads by band index.
+            QuanJu.EqMath_H.My_EQs.AddRange(new My_EQ[] { H.HP, H.EQ1, H.EQ2, H.EQ3, H.EQ4, H.EQ5, H.LP });
+            QuanJu.EqMath_C.My_EQs.AddRange(new My_EQ[] { C.HP, C.EQ1, C.EQ2, C.EQ3, C.EQ4, C.EQ5, C.LP });
+            QuanJu.EqMath_L.My_EQs.AddRange(new My_EQ[] { L.HP, L.EQ1, L.EQ2, L.EQ3, L.EQ4, L.EQ5, L.LP });
         }
         //高、中、低音通道切换
         private void HCL_change(object sender,RoutedEventArgs e)
@@ -404,11 +409,17 @@ namespace 上位机控制程序1.Page
 
         /// <summary>
         /// Copies the canvas size into both EqMath objects, hides Boost and Q for the HP and LP
-        /// bands, wires every band control, builds the grid and thumbs, and requests the device
-        /// state.
+        /// bands, wires every band control, builds the grid and thumbs, and shows the band data the
+        /// sync wrote into EqMath_H and EqMath_L.
         /// </summary>
         private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e)
         {
+            // Runs once. Adding L below the canvas resizes the page and raises this handler again;
+            // a second run would add the curve to the canvas twice and wire every handler twice.
+            if (thumbs_H.Count > 0)
+            {
+                return;
+            }
             QuanJu.EqMath_L.canvas_ActualHeight = QuanJu.EqMath_H.canvas_ActualHeight = this.canvas1.ActualHeight;
             QuanJu.EqMath_L.canvas_ActualWidth = QuanJu.EqMath_H.canvas_ActualWidth = this.canvas1.ActualWidth;
 
@@ -510,8 +521,8 @@ namespace 上位机控制程序1.Page
             #endregion
 
             #region 7个thumb
-            // Thumbs start on the centre line (0 dB), spaced width/8 apart. Index 0 and index 6
-            // get the HP and LP styles.
+            // Thumbs start where the sync put each band (EQduan_Boost below the centre line,
+            // EQduan_Hz across). Index 0 and index 6 get the HP and LP styles.
             for (int i = 0; i < 7; i++)
             {
                 Thumb thumb = new Thumb();
@@ -520,8 +531,8 @@ namespace 上位机控制程序1.Page
                 thumb.FontSize = 18;
                 thumb.FontFamily = new FontFamily("Arial");
                 thumbs_H.Add(thumb);
-                Canvas.SetTop(thumbs_H[i], canvas1.ActualHeight / 2 - thumbs_H[i].Height / 2);
-                Canvas.SetLeft(thumbs_H[i], canvas1.ActualWidth / 8 * (i));
+                Canvas.SetTop(thumbs_H[i], QuanJu.EqMath_H.EQ_duan_list[i].EQduan_Boost + canvas1.ActualHeight / 2 - thumbs_H[i].Height / 2);
+                Canvas.SetLeft(thumbs_H[i], QuanJu.EqMath_H.EQ_duan_list[i].EQduan_Hz - thumbs_H[i].Width / 2);
                 thumbs_H[i].Tag = i.ToString();
                 if (i == 0)
                 {
@@ -547,8 +558,8 @@ namespace 上位机控制程序1.Page
                 thumb.FontSize = 18;
                 thumb.FontFamily = new FontFamily("Arial");
                 thumbs_L.Add(thumb);
-                Canvas.SetTop(thumbs_L[i], canvas1.ActualHeight / 2 - thumbs_L[i].Height / 2);
-                Canvas.SetLeft(thumbs_L[i], canvas1.ActualWidth / 8 * (i));
+                Canvas.SetTop(thumbs_L[i], QuanJu.EqMath_L.EQ_duan_list[i].EQduan_Boost + canvas1.ActualHeight / 2 - thumbs_L[i].Height / 2);
+                Canvas.SetLeft(thumbs_L[i], QuanJu.EqMath_L.EQ_duan_list[i].EQduan_Hz - thumbs_L[i].Width / 2);
                 thumbs_L[i].Tag = i.ToString();
                 if (i == 0)
                 {
@@ -600,15 +611,15 @@ namespace 上位机控制程序1.Page
                 this.HCL_cavans.Children.Remove(L);
                 this.HCL_cavans.Children.Add(L);
                 sh.chx = 1;
-                // Function 27 with Status_code 2 is sent with no payload. The 300 ms sleep blocks
-                // the UI thread before the band types are read from EQ_duan_list.
+                // The header is prepared as the EQ sync request (function 27, Status_code 2) but,
+                // as on the other output EQ pages, not sent: nothing handles a reply to it, and
+                // the bands already came with the device sync. in_out_flag 1 (output) stays for
+                // every later send.
                 sh.Function_code = 27;
                 sh.Head = 0x55;
                 sh.Segment = 0;
                 sh.in_out_flag = 1;
                 sh.Status_code = 2;
-                UDP.send(sh, null);
-                MainWindow.Sleep(300);
 
                 // Once this flag is set, canvas_loaded reapplies the bypass state and slider
                 // changes begin sending Q to the device.
@@ -970,6 +981,7 @@ namespace 上位机控制程序1.Page
                 Canvas.SetLeft(thumbs[num], QuanJu.EqMath_H.HzForX(Hz) - thumbs[num].ActualWidth / 2);
                 QuanJu.EqMath_H.setPloyLine_one(num);
                 QuanJu.EqMath_H.setPloyLine(7);
+                sh.chx = 0;
                 sh.Head = 0x55;
                 sh.Function_code = 0x20;
                 sh.Segment = (byte)(num);
@@ -988,6 +1000,7 @@ namespace 上位机控制程序1.Page
                 Canvas.SetLeft(thumbs[num], QuanJu.EqMath_L.HzForX(Hz) - thumbs[num].ActualWidth / 2);
                 QuanJu.EqMath_L.setPloyLine_one(num);
                 QuanJu.EqMath_L.setPloyLine(7);
+                sh.chx = 1;
                 sh.Head = 0x55;
                 sh.Function_code = 0x20;
                 sh.Segment = (byte)(num);
@@ -1545,7 +1558,6 @@ namespace 上位机控制程序1.Page
         float Hz = (float)QuanJu.EqMath_H.XForHZ(QuanJu.EqMath_H.EQ_duan_list[QuanJu.This_DUAN].EQduan_Hz);
         if (thumb.Tag.ToString() == "0" || thumb.Tag.ToString() == "6")
         {
-            // The HP/LP path looks up link_OutEQ, while the band path below looks up link_InEQ.
             sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutEQ, sh.chx);
             sh.Function_code = 0x20;
             if (sh.Link == 0)
@@ -1569,7 +1581,7 @@ namespace 上位机控制程序1.Page
 
             f_freq_boost.f_freq.freq_datas = (Hz);
 
-            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutEQ, sh.chx);
             if (sh.Link == 0)
             {
                 UDP.send(sh, f_freq_boost);
@@ -1622,7 +1634,7 @@ namespace 上位机控制程序1.Page
             f_freq_boost.f_boost.boost_datas=(float)(QuanJu.EqMath_L.YFordb(QuanJu.EqMath_L.EQ_duan_list[QuanJu.This_DUAN].EQduan_Boost));
 
             f_freq_boost.f_freq.freq_datas = (Hz);
-            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutEQ, sh.chx);
             if (sh.Link == 0)
             {
                 UDP.send(sh, f_freq_boost);

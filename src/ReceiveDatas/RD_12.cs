@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using Struct_test;
 using 上位机控制程序1.FileTools;
+using 上位机控制程序1.MyTool;
 using 上位机控制程序1.Udp;
 using 上位机控制程序1.Variable;
 
@@ -129,6 +133,63 @@ namespace 上位机控制程序1.ReceiveDatas
             RD_All.setPeak(data_out.peak_data_out, ch);
             RD_All.Output_eq(data_out.filter_out, (byte)ch);
             QuanJu.OutNames.setOutName(ch, Clipboard.BytestoString(data_out.speaker_name));
+        }
+
+        /// <summary>
+        /// 老 1 进 2 出的输出EQ写进高低音分频页面 Page_Output_Tongdao：输出 0 是高音(EqMath_H)，
+        /// 输出 1 是低音(EqMath_L)，与页面发送用的通道号相同。输出流程图的EQ按钮随后打开 outputWindow_HL。
+        /// </summary>
+        public static void setOutput_HL(out_filter_data data, byte ch)
+        {
+            Page.Page_Output_Tongdao page = QuanJu.Output_tongdao;
+            EQ_Math eq;
+            List<Thumb> thumbs;
+            CheckBox tongdaoBypass;
+            if (ch == 0)
+            {
+                eq = QuanJu.EqMath_H;
+                thumbs = page.thumbs_H;
+                tongdaoBypass = page.H.tongdaoBypass;
+            }
+            else if (ch == 1)
+            {
+                eq = QuanJu.EqMath_L;
+                thumbs = page.thumbs_L;
+                tongdaoBypass = page.L.tongdaoBypass;
+            }
+            else
+            {
+                return;
+            }
+            QuanJu.outputEQWindow = QuanJu.outputWindow_HL;
+            tongdaoBypass.IsChecked = data.f_CH_bypass.bypass_datas == 1;
+            for (int j = 0; j < 7; j++)
+            {
+                filter_data f = data.output[j];
+                // 像素位置按 outputWindow_HL 给 EQ_Math 的画布尺寸换算；类型是设备的编码（负数为旁路），由 Init_Type 解开。
+                eq.EQ_duan_list[j].EQduan_Boost = eq.dBForY(f.f_boost.boost_datas);
+                eq.EQ_duan_list[j].EQduan_Hz = eq.HzForX(f.f_freq.freq_datas);
+                eq.EQ_duan_list[j].EQduan_Q = Math.Round(f.f_Q.Q_datas, 2);
+                eq.EQ_duan_list[j].EQduan_type = f.f_Type.type_datas;
+                eq.My_EQs[j].Boost.Text = f.f_boost.boost_datas.ToString();
+                eq.My_EQs[j].Fre.Text = ((int)f.f_freq.freq_datas).ToString();
+                eq.My_EQs[j].Q.Text = f.f_Q.Q_datas.ToString();
+                // 滑块在页面第一次显示时才建立，之前由页面按上面的位置放置。
+                if (j < thumbs.Count)
+                {
+                    Canvas.SetTop(thumbs[j], eq.EQ_duan_list[j].EQduan_Boost - thumbs[j].Height / 2 + eq.canvas_ActualHeight / 2);
+                    Canvas.SetLeft(thumbs[j], eq.EQ_duan_list[j].EQduan_Hz - thumbs[j].Width / 2);
+                }
+            }
+            if (ch == 0)
+            {
+                page.Init_TypeH();
+            }
+            else
+            {
+                page.Init_TypeL();
+            }
+            eq.setPloyLine(7);
         }
 
         /// <summary>

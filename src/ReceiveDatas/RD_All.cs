@@ -972,7 +972,12 @@ namespace 上位机控制程序1.ReceiveDatas
 
         public static void Output_eq(Struct_test.out_filter_data data, byte ch)
         {
-            if (Uesr.IsOld1to2()) return;
+            // 老1进2出（高音/低音）的输出EQ在高低音分频页面
+            if (Uesr.IsOld1to2())
+            {
+                RD_12.setOutput_HL(data, ch);
+                return;
+            }
             // Mode 203 updates the output EQ page only for flow "h" devices.
             if (QuanJu.Basic1.ModeNumber == 203 && !Uesr.IsFlow("h")) return;
             Page.Page_Output_Tongdao_one page1;

@@ -162,7 +162,7 @@ namespace 上位机控制程序1.FlowChart.Flow118
         }
 
         /// <summary>
-        /// 同步把输出EQ写进了7段窗口(outputWindow)或YW窗口时打开那个窗口并返回true；
+        /// 同步把输出EQ写进了7段窗口(outputWindow)、YW窗口或高低音分频窗口(outputWindow_HL)时打开那个窗口并返回true；
         /// 写进10段窗口时返回false，按钮照原样打开outputWindow10
         /// </summary>
         private bool showOutputEQ(int ch)
@@ -178,6 +178,12 @@ namespace 上位机控制程序1.FlowChart.Flow118
             {
                 tc = QuanJu.outputWindow_YW.tabcontrol;
                 tn = QuanJu.outputWindow_YW.T_name;
+            }
+            else if (QuanJu.outputEQWindow == QuanJu.outputWindow_HL)
+            {
+                // 老1进2出：输出1是高音，输出2是低音
+                QuanJu.outputWindow_HL.showOutput(ch);
+                return true;
             }
             if (tc == null)
             {
