@@ -20,8 +20,6 @@ namespace 上位机控制程序1.Desiger_Control
     {
         private EQ_Math eq_math = new EQ_Math(7);
         private List<Thumb> thumbs = new List<Thumb>();
-        private List<HorL_Combobox> list_HorL = new List<HorL_Combobox>();
-        private List<Duan_Combobox> list_Duan = new List<Duan_Combobox>();
         /// <summary>
         /// 把数据写进编辑器时为 true，此时编辑器的事件不回写数据。
         /// </summary>
@@ -47,36 +45,12 @@ namespace 上位机控制程序1.Desiger_Control
             eq_math.My_EQs.Add(EQ5);
             eq_math.My_EQs.Add(LP);
 
-            // 列表中的位置就是类型号，顺序与 EQ_Math 的类型分支相同。
-            list_HorL.Add(new HorL_Combobox { fullname = "12dB_Butterworth", shorthand = "BW-12" });
-            list_HorL.Add(new HorL_Combobox { fullname = "12dB_Bessel", shorthand = "BE-12" });
-            list_HorL.Add(new HorL_Combobox { fullname = "12dB_Linkwitz-Riley", shorthand = "LR-12" });
-            list_HorL.Add(new HorL_Combobox { fullname = "18dB_Butterworth", shorthand = "BW-18" });
-            list_HorL.Add(new HorL_Combobox { fullname = "24dB_Butterworth", shorthand = "BW-24" });
-            list_HorL.Add(new HorL_Combobox { fullname = "24dB_Bessel", shorthand = "BE-24" });
-            list_HorL.Add(new HorL_Combobox { fullname = "24dB_Linkwitz-Riley", shorthand = "LR-24" });
-            list_HorL.Add(new HorL_Combobox { fullname = "36dB_Butterworth", shorthand = "BW-36" });
-            list_HorL.Add(new HorL_Combobox { fullname = "48dB_Butterworth", shorthand = "BW-48" });
-            list_HorL.Add(new HorL_Combobox { fullname = "48dB_Bessel", shorthand = "BE-48" });
-            list_HorL.Add(new HorL_Combobox { fullname = "48dB_Linkwitz-Riley", shorthand = "LR-48" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Peaking", shorthand = "Peak" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Low_Shelf", shorthand = "LS" });
-            list_Duan.Add(new Duan_Combobox { fullname = "High_Shelf", shorthand = "HS" });
-            list_Duan.Add(new Duan_Combobox { fullname = "All_Pass-1st", shorthand = "AP-1" });
-            list_Duan.Add(new Duan_Combobox { fullname = "All_Pass-2nd", shorthand = "AP-2" });
-            list_Duan.Add(new Duan_Combobox { fullname = "General_Low", shorthand = "GL" });
-            list_Duan.Add(new Duan_Combobox { fullname = "General_High", shorthand = "GH" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Butterworth_Low", shorthand = "BW-L" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Butterworth_High", shorthand = "BW-H" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Bessel_Low", shorthand = "BE-L" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Bessel_High", shorthand = "BE-H" });
-
             for (int i = 0; i < 7; i++)
             {
                 My_EQ eq = eq_math.My_EQs[i];
                 eq.EQ_Type.DisplayMemberPath = "fullname";
                 eq.EQ_Type.SelectedValuePath = "shorthand";
-                eq.EQ_Type.ItemsSource = (i == 0 || i == 6) ? (System.Collections.IEnumerable)list_HorL : list_Duan;
+                eq.EQ_Type.ItemsSource = (i == 0 || i == 6) ? (System.Collections.IEnumerable)HorL_Combobox.List : Duan_Combobox.List;
                 eq.EQ_Type.Tag = i.ToString();
                 eq.EQ_Type.SelectionChanged += EQ_Type_SelectionChanged;
                 eq.Fre.KeyUp += TextBox_KeyUp;

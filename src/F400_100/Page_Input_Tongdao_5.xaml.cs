@@ -39,8 +39,6 @@ namespace 上位机控制程序1.F400_100
         /// </summary>
         private int init_flag = 0;
 
-        private List<HorL_Combobox> list_HorL = new List<HorL_Combobox>();
-        private List<Duan_Combobox> list_Duan = new List<Duan_Combobox>();
         private int delayCount = 0;
         private int numCount = 0;
 
@@ -69,30 +67,6 @@ namespace 上位机控制程序1.F400_100
             eq_math.My_EQs.Add(H.EQ5);
             eq_math.My_EQs.Add(H.LP);
 
-            // 列表中的位置就是发给设备的类型号，顺序不能改。
-            list_HorL.Add(new HorL_Combobox { fullname = "12dB_Butterworth", shorthand = "BW-12" });
-            list_HorL.Add(new HorL_Combobox { fullname = "12dB_Bessel", shorthand = "BE-12" });
-            list_HorL.Add(new HorL_Combobox { fullname = "12dB_Linkwitz-Riley", shorthand = "LR-12" });
-            list_HorL.Add(new HorL_Combobox { fullname = "18dB_Butterworth", shorthand = "BW-18" });
-            list_HorL.Add(new HorL_Combobox { fullname = "24dB_Butterworth", shorthand = "BW-24" });
-            list_HorL.Add(new HorL_Combobox { fullname = "24dB_Bessel", shorthand = "BE-24" });
-            list_HorL.Add(new HorL_Combobox { fullname = "24dB_Linkwitz-Riley", shorthand = "LR-24" });
-            list_HorL.Add(new HorL_Combobox { fullname = "36dB_Butterworth", shorthand = "BW-36" });
-            list_HorL.Add(new HorL_Combobox { fullname = "48dB_Butterworth", shorthand = "BW-48" });
-            list_HorL.Add(new HorL_Combobox { fullname = "48dB_Bessel", shorthand = "BE-48" });
-            list_HorL.Add(new HorL_Combobox { fullname = "48dB_Linkwitz-Riley", shorthand = "LR-48" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Peaking", shorthand = "Peak" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Low_Shelf", shorthand = "LS" });
-            list_Duan.Add(new Duan_Combobox { fullname = "High_Shelf", shorthand = "HS" });
-            list_Duan.Add(new Duan_Combobox { fullname = "All_Pass-1st", shorthand = "AP-1" });
-            list_Duan.Add(new Duan_Combobox { fullname = "All_Pass-2nd", shorthand = "AP-2" });
-            list_Duan.Add(new Duan_Combobox { fullname = "General_Low", shorthand = "GL" });
-            list_Duan.Add(new Duan_Combobox { fullname = "General_High", shorthand = "GH" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Butterworth_Low", shorthand = "BW-L" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Butterworth_High", shorthand = "BW-H" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Bessel_Low", shorthand = "BE-L" });
-            list_Duan.Add(new Duan_Combobox { fullname = "Bessel_High", shorthand = "BE-H" });
-
             for (int i = 0; i < 7; i++)
             {
                 eq_math.My_EQs[i].EQ_Type.Items.Clear();
@@ -100,11 +74,11 @@ namespace 上位机控制程序1.F400_100
                 eq_math.My_EQs[i].EQ_Type.SelectedValuePath = "shorthand";
                 if (i == 0 || i == 6)
                 {
-                    eq_math.My_EQs[i].EQ_Type.ItemsSource = list_HorL;
+                    eq_math.My_EQs[i].EQ_Type.ItemsSource = HorL_Combobox.List;
                 }
                 else
                 {
-                    eq_math.My_EQs[i].EQ_Type.ItemsSource = list_Duan;
+                    eq_math.My_EQs[i].EQ_Type.ItemsSource = Duan_Combobox.List;
                 }
                 // Tag 是段号，处理函数从输入框旁边的 EQ_Type 读它。
                 eq_math.My_EQs[i].EQ_Type.Tag = i.ToString();

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace 上位机控制程序1
 {
     /// <summary>
@@ -7,6 +9,24 @@ namespace 上位机控制程序1
     /// </summary>
     public class Duan_Combobox
     {
+        /// <summary>
+        /// 参量段的类型列表（新写的EQ页面共用）
+        /// </summary>
+        public static readonly List<Duan_Combobox> List = new List<Duan_Combobox>
+        {
+            new Duan_Combobox { fullname = "Peaking", shorthand = "Peak" },
+            new Duan_Combobox { fullname = "Low_Shelf", shorthand = "LS" },
+            new Duan_Combobox { fullname = "High_Shelf", shorthand = "HS" },
+            new Duan_Combobox { fullname = "All_Pass-1st", shorthand = "AP-1" },
+            new Duan_Combobox { fullname = "All_Pass-2nd", shorthand = "AP-2" },
+            new Duan_Combobox { fullname = "General_Low", shorthand = "GL" },
+            new Duan_Combobox { fullname = "General_High", shorthand = "GH" },
+            new Duan_Combobox { fullname = "Butterworth_Low", shorthand = "BW-L" },
+            new Duan_Combobox { fullname = "Butterworth_High", shorthand = "BW-H" },
+            new Duan_Combobox { fullname = "Bessel_Low", shorthand = "BE-L" },
+            new Duan_Combobox { fullname = "Bessel_High", shorthand = "BE-H" }
+        };
+
         /// <summary>
         /// 下拉框显示的全称（DisplayMemberPath）
         /// </summary>

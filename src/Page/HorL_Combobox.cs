@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace 上位机控制程序1
 {
     /// <summary>
@@ -7,6 +9,24 @@ namespace 上位机控制程序1
     /// </summary>
     public class HorL_Combobox
     {
+        /// <summary>
+        /// 高低通段的类型列表（新写的EQ页面共用）
+        /// </summary>
+        public static readonly List<HorL_Combobox> List = new List<HorL_Combobox>
+        {
+            new HorL_Combobox { fullname = "12dB_Butterworth", shorthand = "BW-12" },
+            new HorL_Combobox { fullname = "12dB_Bessel", shorthand = "BE-12" },
+            new HorL_Combobox { fullname = "12dB_Linkwitz-Riley", shorthand = "LR-12" },
+            new HorL_Combobox { fullname = "18dB_Butterworth", shorthand = "BW-18" },
+            new HorL_Combobox { fullname = "24dB_Butterworth", shorthand = "BW-24" },
+            new HorL_Combobox { fullname = "24dB_Bessel", shorthand = "BE-24" },
+            new HorL_Combobox { fullname = "24dB_Linkwitz-Riley", shorthand = "LR-24" },
+            new HorL_Combobox { fullname = "36dB_Butterworth", shorthand = "BW-36" },
+            new HorL_Combobox { fullname = "48dB_Butterworth", shorthand = "BW-48" },
+            new HorL_Combobox { fullname = "48dB_Bessel", shorthand = "BE-48" },
+            new HorL_Combobox { fullname = "48dB_Linkwitz-Riley", shorthand = "LR-48" }
+        };
+
         /// <summary>
         /// 下拉框显示的全称（DisplayMemberPath）
         /// </summary>

@@ -41,6 +41,16 @@ namespace 上位机控制程序1.Page
             QuanJu.EqMath_H.My_EQs.AddRange(new My_EQ[] { H.HP, H.EQ1, H.EQ2, H.EQ3, H.EQ4, H.EQ5, H.LP });
             QuanJu.EqMath_C.My_EQs.AddRange(new My_EQ[] { C.HP, C.EQ1, C.EQ2, C.EQ3, C.EQ4, C.EQ5, C.LP });
             QuanJu.EqMath_L.My_EQs.AddRange(new My_EQ[] { L.HP, L.EQ1, L.EQ2, L.EQ3, L.EQ4, L.EQ5, L.LP });
+            // 高低通段(0、6)列斜率类型，其余列参量类型；序号就是发给设备的类型号
+            foreach (H h in new H[] { H, C, L })
+            {
+                foreach (My_EQ eq in new My_EQ[] { h.HP, h.EQ1, h.EQ2, h.EQ3, h.EQ4, h.EQ5, h.LP })
+                {
+                    eq.EQ_Type.DisplayMemberPath = "fullname";
+                    eq.EQ_Type.SelectedValuePath = "shorthand";
+                    eq.EQ_Type.ItemsSource = (eq == h.HP || eq == h.LP) ? (System.Collections.IEnumerable)HorL_Combobox.List : Duan_Combobox.List;
+                }
+            }
         }
         //高、中、低音通道切换
         private void HCL_change(object sender,RoutedEventArgs e)
