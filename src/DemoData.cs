@@ -85,26 +85,9 @@ namespace 上位机控制程序1
         public static peak_Limiter_data getPeak_Struct(int ch)
         {
             Channels_out chOut = Clipboard.getCHOutput(ch);
-            return new peak_Limiter_data
-            {
-                f_peak_Limiter_hold =
-                {
-                    peak_Limiter_holds = (short)chOut.Peak_KeepTime
-                },
-                f_peak_Limiter_Decay =
-                {
-                    peak_Limiter_Decays = (byte)chOut.Peak_endTime
-                },
-                f_peak_Limiter_Bypass =
-                {
-                    peak_Limiter_bypass = chOut.Peak_Bypass ? ((byte)1) : ((byte)0)
-                },
-                f_peak_Limiter_Threshold =
-                {
-                    peak_Limiter_Thresholds = (float)chOut.Peak_Value
-                },
-                peak_Limiter_max = chOut.peak_max
-            };
+            peak_Limiter_data data = chOut.getPeak();
+            data.peak_Limiter_max = chOut.peak_max;
+            return data;
         }
 
         /// <summary>
@@ -113,30 +96,9 @@ namespace 上位机控制程序1
         public static RMS_Limiter_data getRMS_Struct(int ch)
         {
             Channels_out chOut = Clipboard.getCHOutput(ch);
-            return new RMS_Limiter_data
-            {
-                f_RMS_Limiter_Attack =
-                {
-                    RMS_Limiter_Attacks = (short)chOut.RMS_StartTime
-                },
-                f_RMS_Limiter_Release =
-                {
-                    RMS_Limiter_Releases = (byte)chOut.RMS_endTime
-                },
-                f_RMS_Limiter_Auto =
-                {
-                    RMS_Limiter_auto = chOut.RMS_Auto ? ((byte)0) : ((byte)1)
-                },
-                f_RMS_Limiter_Bypass =
-                {
-                    RMS_Limiter_bypass = chOut.RMS_Bypass ? ((byte)1) : ((byte)0)
-                },
-                f_RMS_Limiter_Threshold =
-                {
-                    RMS_Limiter_Thresholds = (float)chOut.RMS_Value
-                },
-                RMS_Limiter_max = chOut.RMS_max
-            };
+            RMS_Limiter_data data = chOut.getRMS();
+            data.RMS_Limiter_max = chOut.RMS_max;
+            return data;
         }
 
         /// <summary>

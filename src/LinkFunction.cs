@@ -383,7 +383,7 @@ namespace 上位机控制程序1
             return false;
         }
 
-        private static DEQ_CH getDEQ(int td)
+        internal static DEQ_CH getDEQ(int td)
         {
             switch (td)
             {

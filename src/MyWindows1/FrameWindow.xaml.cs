@@ -62,7 +62,7 @@ namespace 上位机控制程序1.MyWindows1
         public void ShowDEQ_IAG(int ch)
         {
             Title = "DEQ " + ch;
-            grid_DEQ.DataContext = getInputDEQ(ch);
+            grid_DEQ.DataContext = LinkFunction.getDEQ(ch - 1);
             frame.Visibility = Visibility.Collapsed;
             grid_DEQ.Visibility = Visibility.Visible;
             MainWindow.setOwner(this);
@@ -82,31 +82,6 @@ namespace 上位机控制程序1.MyWindows1
             frame.Content = page;
             MainWindow.setOwner(this);
             ShowDialog();
-        }
-
-        private DEQ_CH getInputDEQ(int ch)
-        {
-            switch (ch)
-            {
-                case 1:
-                    return QuanJu.CH1_DEQ;
-                case 2:
-                    return QuanJu.CH2_DEQ;
-                case 3:
-                    return QuanJu.CH3_DEQ;
-                case 4:
-                    return QuanJu.CH4_DEQ;
-                case 5:
-                    return QuanJu.CH5_DEQ;
-                case 6:
-                    return QuanJu.CH6_DEQ;
-                case 7:
-                    return QuanJu.CH7_DEQ;
-                case 8:
-                    return QuanJu.CH8_DEQ;
-                default:
-                    return null;
-            }
         }
     }
 }
