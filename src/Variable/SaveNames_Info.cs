@@ -13,9 +13,17 @@ namespace 上位机控制程序1.Variable
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>
+        /// 预设页面读取名称
+        /// </summary>
         public string this[int num]
         {
-            get { return getSaveName(num); }
+            get
+            {
+                if (num < 1 || num >= names.Length)
+                    return "";
+                return names[num];
+            }
         }
 
         public SaveNames_Info()
@@ -29,16 +37,6 @@ namespace 上位机控制程序1.Variable
                 return;
             names[num] = name;
             OnNamesChanged();
-        }
-
-        /// <summary>
-        /// 预设页面读取名称
-        /// </summary>
-        public string getSaveName(int num)
-        {
-            if (num < 1 || num >= names.Length)
-                return "";
-            return names[num];
         }
 
         public void RestSaveNames()
