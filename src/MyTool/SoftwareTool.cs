@@ -27,7 +27,7 @@ namespace 上位机控制程序1.MyTool
         }
 
         /// <summary>
-        /// 最小增益固定：音量最大 12，主界面用 Main_Whole_Special(H 机型的界面)，Fentetro 版本
+        /// 最小增益固定：音量最大 12，Fentetro 版本
         /// </summary>
         public static bool IsFixedMinGain()
         {

@@ -6,7 +6,7 @@ using 上位机控制程序1.Udp;
 namespace 上位机控制程序1.Variable
 {
     /// <summary>
-    /// 一台虚拟设备。保存为.svds：只用公有无参构造和公有读写属性，可XML序列化。
+    /// 一台虚拟设备。保存为.svds：只用公有无参构造和公有读写属性，按 JSON 保存(Clipboard.ObjectToBytes)。
     /// SynData是虚拟设备的同步数据块，可上传到绑定的真实设备或从它下载。
     /// </summary>
     [Serializable]

@@ -5,7 +5,7 @@ using System.Linq;
 namespace 上位机控制程序1.Variable
 {
     /// <summary>
-    /// 虚拟设备表，整表保存为.svds（可XML序列化：公有无参构造、公有读写属性）。
+    /// 虚拟设备表，整表保存为.svds（按 JSON 保存(Clipboard.ObjectToBytes)：公有无参构造、公有读写属性）。
     /// </summary>
     [Serializable]
     public class VirtualDevice_Table
