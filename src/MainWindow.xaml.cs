@@ -48,6 +48,7 @@ namespace 上位机控制程序1
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             Uesr.read_PWD();
+            QuanJu.MyRankS.setRank(Uesr.getRank());
             readLanguageTheme();
             tb_version.Text = "V" + Basic.version;
 

@@ -30,6 +30,7 @@ namespace 上位机控制程序1.MyWindows
                 return;
             }
             Uesr.Rank = rank;
+            QuanJu.MyRankS.setRank(Uesr.getRank());
             Uesr.Write_PWD();
             Close();
         }

@@ -4,8 +4,7 @@ using System.Windows;
 namespace 上位机控制程序1.Variable
 {
     /// <summary>
-    /// 当前用户可操作的功能，界面控件的IsEnabled单向绑定到这些属性。默认全部可操作，
-    /// 只限制功能，不绕过Uesr的权限密码。
+    /// 当前用户可操作的功能，界面控件的IsEnabled单向绑定到这些属性，由权限等级(Uesr.getRank)决定。
     /// </summary>
     public class MyRanks : DependencyObject
     {
@@ -51,6 +50,17 @@ namespace 上位机控制程序1.Variable
         {
             get { return (bool)GetValue(out_limiterProperty); }
             set { SetValue(out_limiterProperty, value); }
+        }
+
+        /// <summary>
+        /// 按权限等级设置，同旧权限的页面：0 只有总览（音量、静音），1 另有输入（信号源、待机），2 全部
+        /// </summary>
+        public void setRank(int rank)
+        {
+            input_source = rank >= 1;
+            basic_Standby = rank >= 1;
+            basic_Lock = rank >= 2;
+            out_limiter = rank >= 2;
         }
     }
 }
