@@ -621,15 +621,15 @@ namespace 上位机控制程序1.Page
                 this.HCL_cavans.Children.Remove(L);
                 this.HCL_cavans.Children.Add(L);
                 sh.chx = 1;
-                // The header is prepared as the EQ sync request (function 27, Status_code 2) but,
-                // as on the other output EQ pages, not sent: nothing handles a reply to it, and
-                // the bands already came with the device sync. in_out_flag 1 (output) stays for
-                // every later send.
+                // Function 27 with Status_code 2 is sent with no payload. The 300 ms sleep blocks
+                // the UI thread before the band types are read from EQ_duan_list.
                 sh.Function_code = 27;
                 sh.Head = 0x55;
                 sh.Segment = 0;
                 sh.in_out_flag = 1;
                 sh.Status_code = 2;
+                UDP.send(sh, null);
+                MainWindow.Sleep(300);
 
                 // Once this flag is set, canvas_loaded reapplies the bypass state and slider
                 // changes begin sending Q to the device.
