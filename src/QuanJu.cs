@@ -84,9 +84,8 @@ namespace 上位机控制程序1
         public static DEQ_CH CH8_DEQ = new DEQ_CH(8);
 
         /// <summary>
-        /// 老式1进2出、400_100设备的参数
+        /// 400_100设备的反馈旁路
         /// </summary>
-        public static Channels_1To2 CH1To2s = new Channels_1To2();
         public static Channels_400_100 CH400_100s = new Channels_400_100();
 
         //各通道的链接标志，link11为通道1

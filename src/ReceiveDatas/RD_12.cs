@@ -56,7 +56,7 @@ namespace 上位机控制程序1.ReceiveDatas
         }
 
         /// <summary>
-        /// 老 1 进 2 出。RD_All 的设置方法在老模式下写入 CH1To2s。
+        /// 老 1 进 2 出。RD_All 的设置方法在老模式下写入 CH1 和 CH_out1/CH_out2（高音/低音）。
         /// </summary>
         public static void setSync(Synchronous_data SB)
         {
@@ -207,7 +207,7 @@ namespace 上位机控制程序1.ReceiveDatas
         }
 
         /// <summary>
-        /// 单个输出通道参数。静音和限幅器经 RD_All 写入，老 1 进 2 出时写入 CH1To2s。
+        /// 单个输出通道参数。静音和限幅器经 RD_All 写入。
         /// </summary>
         public static void setCH_out(Syncdata_ch_out data_out, int ch)
         {

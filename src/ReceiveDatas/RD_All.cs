@@ -40,11 +40,11 @@ namespace 上位机控制程序1.ReceiveDatas
             // writes.
             if (Uesr.IsOld1to2())
             {
-                QuanJu.CH1To2s.SignalInput = data;
+                QuanJu.CH1.SignalInput = data;
             }
             else if (QuanJu.Basic1.ModeNumber == 103)
             {
-                QuanJu.CH400_100s.SignalType = data;
+                QuanJu.CH1.SignalType = data;
             }
             else
             {
@@ -65,7 +65,7 @@ namespace 上位机控制程序1.ReceiveDatas
         {
             if (Uesr.IsOld1to2())
             {
-                QuanJu.CH1To2s.SignalInput = data;
+                QuanJu.CH1.SignalInput = data;
             }
             else
             {
@@ -108,7 +108,7 @@ namespace 上位机控制程序1.ReceiveDatas
         {
             if (Uesr.IsOld1to2())
             {
-                QuanJu.CH1To2s.GainInput = data;
+                QuanJu.CH1.GainInput = data;
             }
             else
             {
@@ -156,29 +156,12 @@ namespace 上位机控制程序1.ReceiveDatas
             bool i = input_flag==0;
             if (Uesr.IsOld1to2())
             {
-                if (i) QuanJu.CH1To2s.muteInput = b;
+                if (i) QuanJu.CH1.muteInput = b;
                 else
                     if (ch == 0)
-                        QuanJu.CH1To2s.HighMute = b;
+                        QuanJu.CH_out1.muteOut = b;
                     else
-                        QuanJu.CH1To2s.BassMute = b;
-            }
-            else if (Uesr.IsQ12D())
-            {
-                // On Q12D only input packets are handled. Channel 0 maps to muteOut and channels 1
-                // to 7 map to mute1 to mute7. Output packets are ignored.
-                if (i)
-                    switch (ch)
-                    {
-                        case 0:QuanJu.CH400_100s.muteOut = b;break;
-                        case 1: QuanJu.CH400_100s.mute1 = b; break;
-                        case 2: QuanJu.CH400_100s.mute2 = b; break;
-                        case 3: QuanJu.CH400_100s.mute3 = b; break;
-                        case 4: QuanJu.CH400_100s.mute4 = b; break;
-                        case 5: QuanJu.CH400_100s.mute5 = b; break;
-                        case 6: QuanJu.CH400_100s.mute6 = b; break;
-                        case 7: QuanJu.CH400_100s.mute7 = b; break;
-                    }
+                        QuanJu.CH_out2.muteOut = b;
             }
             else
             {
@@ -294,7 +277,7 @@ namespace 上位机控制程序1.ReceiveDatas
             // Flow "a" devices keep a single feedback value, so td is ignored on that path.
             if (Uesr.IsFlow("a"))
             {
-                QuanJu.CH400_100s.FeedBack = data;
+                QuanJu.CH1.FeedBack = data;
 
             }
             else
@@ -331,7 +314,7 @@ namespace 上位机控制程序1.ReceiveDatas
             if (Math.Round(data, 2) != data) f_data = Math.Round(data, 2);
             if (Uesr.IsOld1to2())
             {
-                QuanJu.CH1To2s.DelayInput = data;
+                QuanJu.CH1.DelayInput = data;
             }
             else if (isInput)
             {
@@ -339,8 +322,8 @@ namespace 上位机控制程序1.ReceiveDatas
                 {
                     switch (ch)
                     {
-                        case 0: QuanJu.CH400_100s.Reverb_delay1 = Math.Round(f_data, 0); break;
-                        case 1: QuanJu.CH400_100s.Reverb_delay2 = Math.Round(f_data, 0); break;
+                        case 0: QuanJu.CH1.DelayInput = Math.Round(f_data, 0); break;
+                        case 1: QuanJu.CH2.DelayInput = Math.Round(f_data, 0); break;
                     }
                 }
                 else
@@ -385,21 +368,7 @@ namespace 上位机控制程序1.ReceiveDatas
             if (Math.Round(data, 2) != data) sdata = Math.Round(data, 2);
             if (Uesr.IsOld1to2())
             {
-                QuanJu.CH1To2s.VolumeInput = data;
-            }
-            else if (Uesr.IsQ12D())
-            {
-                switch (ch)
-                {
-                    case 0: QuanJu.CH400_100s.VolumeOut = sdata; break;
-                    case 1: QuanJu.CH400_100s.Volume1 = sdata; break;
-                    case 2: QuanJu.CH400_100s.Volume2 = sdata; break;
-                    case 3: QuanJu.CH400_100s.Volume3 = sdata; break;
-                    case 4: QuanJu.CH400_100s.Volume4 = sdata; break;
-                    case 5: QuanJu.CH400_100s.Volume5 = sdata; break;
-                    case 6: QuanJu.CH400_100s.Volume6 = sdata; break;
-                    case 7: QuanJu.CH400_100s.Volume7 = sdata; break;
-                }
+                QuanJu.CH1.VolumeInput = data;
             }
             else
             {
@@ -501,9 +470,9 @@ namespace 上位机控制程序1.ReceiveDatas
             
             if (Uesr.IsOld1to2())
             {
-                if (ch == 0) QuanJu.CH1To2s.HighClip_KeepTime = data;
+                if (ch == 0) QuanJu.CH_out1.Peak_KeepTime = data;
                 else
-                    QuanJu.CH1To2s.BassClip_KeepTime = data;
+                    QuanJu.CH_out2.Peak_KeepTime = data;
             }
             else
             {
@@ -525,9 +494,9 @@ namespace 上位机控制程序1.ReceiveDatas
         {
             if (Uesr.IsOld1to2())
             {
-                if (ch == 0) QuanJu.CH1To2s.HighClip_endTime = data;
+                if (ch == 0) QuanJu.CH_out1.Peak_endTime = data;
                 else
-                    QuanJu.CH1To2s.BassClip_endTime = data;
+                    QuanJu.CH_out2.Peak_endTime = data;
             }
             else
             {
@@ -550,9 +519,9 @@ namespace 上位机控制程序1.ReceiveDatas
             
             if (Uesr.IsOld1to2())
             {
-                if (ch == 0) QuanJu.CH1To2s.HighClip = data;
+                if (ch == 0) QuanJu.CH_out1.Peak_Value = data;
                 else
-                    QuanJu.CH1To2s.BassClip = data;
+                    QuanJu.CH_out2.Peak_Value = data;
             }
             else
             {
@@ -575,9 +544,9 @@ namespace 上位机控制程序1.ReceiveDatas
             
             if (Uesr.IsOld1to2())
             {
-                if (ch == 0) QuanJu.CH1To2s.High_peakPass = data;
+                if (ch == 0) QuanJu.CH_out1.Peak_Bypass = data;
                 else
-                    QuanJu.CH1To2s.Bass_peakPass = data;
+                    QuanJu.CH_out2.Peak_Bypass = data;
             }
             else
             {
@@ -1692,44 +1661,20 @@ namespace 上位机控制程序1.ReceiveDatas
         /// </summary>
         public static void setRMS(Struct_test.RMS_Limiter_data RMS_data, int ch)
         {
-            if (Uesr.IsOld1to2())
+            Channels_out c_out = Clipboard.getCHOutput(ch);
+            // Threshold and maximum are rounded to 1 decimal. The times are stored as
+            // received.
+            c_out.RMS_Value = (float)Math.Round(RMS_data.f_RMS_Limiter_Threshold.RMS_Limiter_Thresholds, 1);
+            c_out.RMS_endTime = RMS_data.f_RMS_Limiter_Release.RMS_Limiter_Releases;
+            c_out.RMS_StartTime = RMS_data.f_RMS_Limiter_Attack.RMS_Limiter_Attacks;
+            c_out.RMS_Bypass = RMS_data.f_RMS_Limiter_Bypass.RMS_Limiter_bypass == 1;
+            c_out.RMS_Auto = RMS_data.f_RMS_Limiter_Auto.RMS_Limiter_auto == 0;
+            c_out.RMS_max = (float)Math.Round(RMS_data.RMS_Limiter_max, 1);
+            // The RMS copy buffer is filled only while its threshold still holds the marker
+            // 12345, so it keeps the first channel received.
+            if (QuanJu.RMS_Copydata.f_RMS_Limiter_Threshold.RMS_Limiter_Thresholds == 12345)
             {
-                if (ch == 0)
-                {
-                    QuanJu.CH1To2s.HighPowerlimit = RMS_data.f_RMS_Limiter_Threshold.RMS_Limiter_Thresholds;
-                    QuanJu.CH1To2s.HighPowerlimit_endTime = RMS_data.f_RMS_Limiter_Release.RMS_Limiter_Releases;
-                    QuanJu.CH1To2s.HighPowerlimit_StartTime = RMS_data.f_RMS_Limiter_Attack.RMS_Limiter_Attacks;
-                    QuanJu.CH1To2s.High_RMSPass = RMS_data.f_RMS_Limiter_Bypass.RMS_Limiter_bypass == 1;
-                    QuanJu.CH1To2s.HighRMS_Auto = RMS_data.f_RMS_Limiter_Auto.RMS_Limiter_auto == 0;
-                    QuanJu.CH1To2s.RMS1_max = RMS_data.RMS_Limiter_max;
-                }
-                else
-                {
-                    QuanJu.CH1To2s.BassPowerlimit = RMS_data.f_RMS_Limiter_Threshold.RMS_Limiter_Thresholds;
-                    QuanJu.CH1To2s.BassPowerlimit_endTime = RMS_data.f_RMS_Limiter_Release.RMS_Limiter_Releases;
-                    QuanJu.CH1To2s.BassPowerlimit_StartTime = RMS_data.f_RMS_Limiter_Attack.RMS_Limiter_Attacks;
-                    QuanJu.CH1To2s.Bass_RMSPass = RMS_data.f_RMS_Limiter_Bypass.RMS_Limiter_bypass == 1;
-                    QuanJu.CH1To2s.BassRMS_Auto = RMS_data.f_RMS_Limiter_Auto.RMS_Limiter_auto == 0;
-                    QuanJu.CH1To2s.RMS2_max = RMS_data.RMS_Limiter_max;
-                }
-            }
-            else
-            {
-                Channels_out c_out = Clipboard.getCHOutput(ch);
-                // Threshold and maximum are rounded to 1 decimal. The times are stored as
-                // received.
-                c_out.RMS_Value = (float)Math.Round(RMS_data.f_RMS_Limiter_Threshold.RMS_Limiter_Thresholds, 1);
-                c_out.RMS_endTime = RMS_data.f_RMS_Limiter_Release.RMS_Limiter_Releases;
-                c_out.RMS_StartTime = RMS_data.f_RMS_Limiter_Attack.RMS_Limiter_Attacks;
-                c_out.RMS_Bypass = RMS_data.f_RMS_Limiter_Bypass.RMS_Limiter_bypass == 1;
-                c_out.RMS_Auto = RMS_data.f_RMS_Limiter_Auto.RMS_Limiter_auto == 0;
-                c_out.RMS_max = (float)Math.Round(RMS_data.RMS_Limiter_max, 1);
-                // The RMS copy buffer is filled only while its threshold still holds the marker
-                // 12345, so it keeps the first channel received.
-                if (QuanJu.RMS_Copydata.f_RMS_Limiter_Threshold.RMS_Limiter_Thresholds == 12345)
-                {
-                    QuanJu.RMS_Copydata = RMS_data;
-                }
+                QuanJu.RMS_Copydata = RMS_data;
             }
         }
 
@@ -1738,27 +1683,6 @@ namespace 上位机控制程序1.ReceiveDatas
         /// </summary>
         public static void setPeak(Struct_test.peak_Limiter_data Peak_data, int ch)
         {
-            // In old 1-to-2 mode the high or bass fields are written, and then the general output
-            // channel below is written too, because that part is outside the if.
-            if (Uesr.IsOld1to2())
-            {
-                if (ch == 0)
-                {
-                    QuanJu.CH1To2s.HighClip = Peak_data.f_peak_Limiter_Threshold.peak_Limiter_Thresholds;
-                    QuanJu.CH1To2s.HighClip_endTime = Peak_data.f_peak_Limiter_Decay.peak_Limiter_Decays;
-                    QuanJu.CH1To2s.HighClip_KeepTime = Peak_data.f_peak_Limiter_hold.peak_Limiter_holds;
-                    QuanJu.CH1To2s.High_peakPass = Peak_data.f_peak_Limiter_Bypass.peak_Limiter_bypass == 1;
-                    QuanJu.CH1To2s.peak1_max = Peak_data.peak_Limiter_max;
-                }
-                else
-                {
-                    QuanJu.CH1To2s.BassClip = Peak_data.f_peak_Limiter_Threshold.peak_Limiter_Thresholds;
-                    QuanJu.CH1To2s.BassClip_endTime = Peak_data.f_peak_Limiter_Decay.peak_Limiter_Decays;
-                    QuanJu.CH1To2s.BassClip_KeepTime = Peak_data.f_peak_Limiter_hold.peak_Limiter_holds;
-                    QuanJu.CH1To2s.Bass_peakPass = Peak_data.f_peak_Limiter_Bypass.peak_Limiter_bypass == 1;
-                    QuanJu.CH1To2s.peak2_max = Peak_data.peak_Limiter_max;
-                }
-            }
             Channels_out c_out = Clipboard.getCHOutput(ch);
             c_out.Peak_Value = (float)Math.Round(Peak_data.f_peak_Limiter_Threshold.peak_Limiter_Thresholds, 1);
             c_out.Peak_endTime = Peak_data.f_peak_Limiter_Decay.peak_Limiter_Decays;
