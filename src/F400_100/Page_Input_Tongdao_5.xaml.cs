@@ -39,6 +39,11 @@ namespace 上位机控制程序1.F400_100
         /// </summary>
         private int init_flag = 0;
 
+        /// <summary>
+        /// 同步数据装进页面时（RD_Q12D.setEQ）置 1，此时 send 不发送。
+        /// </summary>
+        public int senddata_flag;
+
         private int delayCount = 0;
         private int numCount = 0;
 
@@ -598,12 +603,12 @@ namespace 上位机控制程序1.F400_100
         }
 
         /// <summary>
-        /// 页面建好（init_flag）之前不发送。链接的通道只由当前通道发送。
+        /// 页面建好（init_flag）之前、装入同步数据（senddata_flag）时不发送。链接的通道只由当前通道发送。
         /// </summary>
         private void send(structHeader heder, object obj)
         {
             heder.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, heder.chx);
-            if (init_flag == 1 && (heder.Link == 0 || heder.chx == QuanJu.This_TONGDAO))
+            if (init_flag == 1 && senddata_flag == 0 && (heder.Link == 0 || heder.chx == QuanJu.This_TONGDAO))
             {
                 UDP.send(heder, obj);
             }

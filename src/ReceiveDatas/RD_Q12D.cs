@@ -1,6 +1,6 @@
 using System;
-using System.Linq;
 using System.Runtime.InteropServices;
+using System.Windows.Controls;
 using Struct_test;
 using 上位机控制程序1.Udp;
 
@@ -8,7 +8,7 @@ namespace 上位机控制程序1.ReceiveDatas
 {
     /// <summary>
     /// 模式 103 的 400_100 主机、Q12D，以及 Q12F 的 EQ 和心跳。
-    /// 音量、静音、延时、反馈经 RD_All 写入，Q12D 时落到 CH400_100s。
+    /// 音量、静音、延时、反馈经 RD_All 写入输入通道：下标 0 是主输出，写进 CH1。
     /// </summary>
     static class RD_Q12D
     {
@@ -91,31 +91,44 @@ namespace 上位机控制程序1.ReceiveDatas
         }
 
         /// <summary>
-        /// Writes a seven-band EQ into the values of All_eq_math_input[ch], as setSynData_FDBLC
-        /// does for its input EQ.
+        /// Loads a seven-band EQ into page ch of EQWindow_400_100, the window the flow chart's EQ
+        /// buttons open, as RD_Active.setCH_EQLND loads the LND pages. Nothing is sent meanwhile.
         /// </summary>
         private static void setEQ(filter_data_7 data, int ch)
         {
-            if (ch < 0 || ch >= QuanJu.All_eq_math_input.Count())
+            F400_100.Page_Input_Tongdao_5[] pages = { QuanJu.inputWindow400_100.input_tongdao1, QuanJu.inputWindow400_100.input_tongdao2, QuanJu.inputWindow400_100.input_tongdao3 };
+            if (ch < 0 || ch >= pages.Length)
                 return;
-            QuanJu.All_eq_math_input[ch].CH_bypass = data.f_CH_bypass.bypass_datas == 1;
+            F400_100.Page_Input_Tongdao_5 page = pages[ch];
+            MyTool.EQ_Math eq = page.eq_math;
+            page.senddata_flag = 1;
+            page.tongdaoBypass.IsChecked = data.f_CH_bypass.bypass_datas == 1;
+            page.canvas1.IsEnabled = page.tongdaoBypass.IsChecked != true;
             for (int j = 0; j < 7; j++)
             {
-                MyTool.EQ_duan duan = QuanJu.All_eq_math_input[ch].EQ_duan_list[j];
-                duan.EQduan_Boost_value = data.filter[j].f_boost.boost_datas;
-                duan.EQduan_Hz_value = data.filter[j].f_freq.freq_datas;
-                duan.EQduan_Q = Math.Round(data.filter[j].f_Q.Q_datas, 2);
+                filter_data f = data.filter[j];
+                eq.EQ_duan_list[j].EQduan_Boost = eq.dBForY(f.f_boost.boost_datas);
+                eq.EQ_duan_list[j].EQduan_Hz = eq.HzForX(f.f_freq.freq_datas);
+                eq.EQ_duan_list[j].EQduan_Q = Math.Round(f.f_Q.Q_datas, 2);
+                eq.My_EQs[j].Boost.Text = f.f_boost.boost_datas.ToString();
+                eq.My_EQs[j].Fre.Text = ((int)f.f_freq.freq_datas).ToString();
+                eq.My_EQs[j].Q.Text = f.f_Q.Q_datas.ToString();
+                Canvas.SetTop(page.thumbs[j], eq.EQ_duan_list[j].EQduan_Boost - page.thumbs[j].Height / 2 + eq.canvas_ActualHeight / 2);
+                Canvas.SetLeft(page.thumbs[j], eq.EQ_duan_list[j].EQduan_Hz - page.thumbs[j].Width / 2);
                 // A negative type marks a bypassed band: -1 maps to type 0 and -3 to type 2.
-                if (data.filter[j].f_Type.type_datas < 0)
-                {
-                    duan.EQduan_type = data.filter[j].f_Type.type_datas * -1 - 1;
-                    duan.bypass = true;
-                }
-                else
-                {
-                    duan.EQduan_type = data.filter[j].f_Type.type_datas;
-                    duan.bypass = false;
-                }
+                eq.My_EQs[j].bypass_IsChecked = f.f_Type.type_datas < 0;
+                eq.EQ_duan_list[j].EQduan_type = f.f_Type.type_datas < 0 ? f.f_Type.type_datas * -1 - 1 : f.f_Type.type_datas;
+                eq.My_EQs[j].EQ_Type.SelectedIndex = eq.EQ_duan_list[j].EQduan_type;
+            }
+            page.senddata_flag = 0;
+            eq.setPloyLine(7);
+            if (page.tongdaoBypass.IsChecked == true)
+            {
+                eq.CH_bypass_ON(7);
+            }
+            else
+            {
+                eq.CH_bypass_OFF(7);
             }
         }
     }
