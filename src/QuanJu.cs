@@ -197,7 +197,7 @@ namespace 上位机控制程序1
         public static Window_Output.OutputWindow_HL outputWindow_HL;
         /// <summary>
         /// 同步数据写入输出EQ的窗口（outputWindow/outputWindow_YW/outputWindow10/outputWindow_HL），输出流程图的EQ按钮打开它；
-        /// 每次打开设备时回到outputWindow10
+        /// 每次打开设备时按型号选：老1进2出为outputWindow_HL，其它回到outputWindow10
         /// </summary>
         public static System.Windows.Window outputEQWindow;
         /// <summary>
@@ -277,7 +277,7 @@ namespace 上位机控制程序1
                 EQW_LND = new F400_100.EQWindow_LND();
                 outputWindow_HL = new Window_Output.OutputWindow_HL();
             }
-            outputEQWindow = outputWindow10;
+            outputEQWindow = Uesr.IsOld1to2() ? outputWindow_HL : outputWindow10;
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace 上位机控制程序1.ReceiveDatas
 
         /// <summary>
         /// 老 1 进 2 出的输出EQ写进高低音分频页面 Page_Output_Tongdao：输出 0 是高音(EqMath_H)，
-        /// 输出 1 是低音(EqMath_L)，与页面发送用的通道号相同。输出流程图的EQ按钮随后打开 outputWindow_HL。
+        /// 输出 1 是低音(EqMath_L)，与页面发送用的通道号相同。输出流程图的EQ按钮打开 outputWindow_HL（打开设备时按型号选定）。
         /// </summary>
         public static void setOutput_HL(out_filter_data data, byte ch)
         {
@@ -161,7 +161,6 @@ namespace 上位机控制程序1.ReceiveDatas
             {
                 return;
             }
-            QuanJu.outputEQWindow = QuanJu.outputWindow_HL;
             tongdaoBypass.IsChecked = data.f_CH_bypass.bypass_datas == 1;
             for (int j = 0; j < 7; j++)
             {
