@@ -315,10 +315,11 @@ namespace 上位机控制程序1.ReceiveDatas
 
         /// <summary>
         /// Writes bridge, standby and encoder lock. YN is dropped on outputs 1 and 3 around the
-        /// bridge writes and raised again afterwards.
+        /// bridge writes and put back as it was afterwards, so the rest of a sync sends nothing.
         /// </summary>
         public static void setSyn(Syncdata_44 SB)
         {
+            bool yn1 = QuanJu.CH_out1.YN, yn3 = QuanJu.CH_out3.YN;
             QuanJu.CH_out1.YN = false;
             QuanJu.CH_out3.YN = false;
             // Bridge pair 0 belongs to outputs 1/2 and pair 1 to outputs 3/4. A device value of 0
@@ -327,8 +328,8 @@ namespace 上位机控制程序1.ReceiveDatas
             QuanJu.CH_out3.bridgeOut = SB.bridges[1].Bridge == 0;
             QuanJu.Basic1.RunState = SB.Standbys.Standby == 1;
             QuanJu.Basic1.RotaryLock = SB.encoder_to_lock.Rotary_lock == 1;
-            QuanJu.CH_out1.YN = true;
-            QuanJu.CH_out3.YN = true;
+            QuanJu.CH_out1.YN = yn1;
+            QuanJu.CH_out3.YN = yn3;
         }
 
         /// <summary>
