@@ -240,6 +240,7 @@ namespace 上位机控制程序1
             Basic1.ModeNumber = device.ModeNumber;
             Basic1.InputTDNum = device.InputTD;
             Basic1.OutTDNum = device.OutputTD;
+            Basic1.TongDaoString = device.TDString;
             Basic1.Device_VN = device.V_num;
             Basic1.DVN_Number = device.DVN_Number;
             Basic1.DeviceName = device.AutoName;
