@@ -756,7 +756,7 @@ namespace 上位机控制程序1.Page
         }
         /// <summary>
         /// Wires three layers: text boxes to this screen's band models, those models to the shared
-        /// channel model in QuanJu, and delay/mute to the channel's clipboard input. Unloaded
+        /// channel model in QuanJu, and delay/mute/volume to the channel's clipboard input. Unloaded
         /// clears these, and the SizeChanged handler runs this method again.
         /// </summary>
         public void binding()
@@ -783,6 +783,7 @@ namespace 上位机控制程序1.Page
                 UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged,
             };
             this.SetBinding(Input_TongDao.MuteProperty, binding2);
+            this.SetBinding(Input_TongDao.SlidervalueProperty, new Binding("VolumeInput") { Source = Clipboard.getCHInput(ThisTongDao), Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
 
             for (int i = 0; i < Duannum; i++)
             {
@@ -3609,6 +3610,7 @@ namespace 上位机控制程序1.Page
             BindingOperations.ClearBinding(this.Delay, NumericBox.numberProperty);
             BindingOperations.ClearBinding(this, DelayValueProperty);
             BindingOperations.ClearBinding(this, MuteProperty);
+            BindingOperations.ClearBinding(this, SlidervalueProperty);
 
         }
 
