@@ -197,6 +197,7 @@ namespace 上位机控制程序1.MainViews
             };
             OutV_1.SetBinding(OutSignalView_TY.BridgeProperty, BD_bridge);
             OutV_2.SetBinding(OutSignalView_TY.BridgeProperty, BD_bridge);
+            MVV_2.SetBinding(MainVolGain.BridgeProperty, BD_bridge);
             Binding BD_bridge2 = new Binding("bridgeOut")
             {
                 Source = QuanJu.CH_out3,
@@ -205,6 +206,7 @@ namespace 上位机控制程序1.MainViews
             };
             OutV_3.SetBinding(OutSignalView_TY.BridgeProperty, BD_bridge2);
             OutV_4.SetBinding(OutSignalView_TY.BridgeProperty, BD_bridge2);
+            MVV_4.SetBinding(MainVolGain.BridgeProperty, BD_bridge2);
         }
 
         /// <summary>
