@@ -38,7 +38,7 @@ namespace 上位机控制程序1.MyWindows1
         {
             // Dante is Dig in Channels. AutoPriority3 is worked out by the control and has no
             // channel property.
-            DependencyProperty[] dps = { SoundSoure_All1.SignalTypeProperty, SoundSoure_All1.Delay_AnaProperty, SoundSoure_All1.Delay_DanteProperty, SoundSoure_All1.Delay_AESProperty,
+            DependencyProperty[] dps = { SoundSoure_All1.SignalTypeProperty, SoundSoure_All1.AnalogTypeProperty, SoundSoure_All1.Delay_AnaProperty, SoundSoure_All1.Delay_DanteProperty, SoundSoure_All1.Delay_AESProperty,
                 SoundSoure_All1.Gain_AnaProperty, SoundSoure_All1.Gain_DanteProperty, SoundSoure_All1.Gain_AESProperty,
                 SoundSoure_All1.AutoPriority1Property, SoundSoure_All1.AutoPriority2Property, SoundSoure_All1.IsBackupProperty, SoundSoure_All1.AutoThresholdProperty };
             foreach (DependencyProperty dp in dps)
