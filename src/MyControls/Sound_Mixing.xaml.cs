@@ -32,14 +32,14 @@ namespace 上位机控制程序1.MyControls
         }
 
         /// <summary>
-        /// 输出通道数（矩阵列数）
+        /// 输出通道数（矩阵列数）；通道的 sound_Mix 只有 Mute_Mix1..4，多于 4 的输出不显示
         /// </summary>
         public int TD_Output
         {
             get { return td_Output; }
             set
             {
-                td_Output = value;
+                td_Output = System.Math.Min(value, 4);
                 setMatrix();
             }
         }
