@@ -96,11 +96,11 @@ namespace 上位机控制程序1.Variable
         }
 
         /// <summary>
-        /// 删除列表中所有虚拟设备
+        /// 删除列表中的虚拟设备，演示模式的设备(MAC-Demo)留下
         /// </summary>
         public void deleteVirtualDeives()
         {
-            Device_Info[] virtuals = Main_DeivesData.Where(item => item.MAC.Contains("MAC")).ToArray();
+            Device_Info[] virtuals = Main_DeivesData.Where(item => item.MAC.Contains("MAC") && item.MAC != "MAC-Demo").ToArray();
             deleteDeives(virtuals);
         }
     }
