@@ -796,6 +796,7 @@ namespace 上位机控制程序1
             quanju1.Basic.ScenarioModeName = "---";
             quanju1.saveNames.RestSaveNames();
             QuanJu.ResetInputState();
+            Virtuals.VirtualTool.endVirtual();
            
             //其他所有窗体关闭下
             foreach (Window window in Application.Current.Windows)

@@ -41,7 +41,7 @@ namespace 上位机控制程序1.Virtuals
             endVirtual();
         }
 
-        private static void endVirtual()
+        public static void endVirtual()
         {
             if (!isVirtualOpen)
             {
