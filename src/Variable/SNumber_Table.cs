@@ -49,7 +49,7 @@ namespace 上位机控制程序1.Variable
                 item = new SNumber_Info(mac, "");
                 items.Add(item);
             }
-            item.RunTimeString = data.Run_time + "h";
+            item.RunTimeString = data.Run_time / 60 + "h";    //Run_time 以分钟计
             item.Identifier = Clipboard.BytestoString(data.Identifier);
         }
     }
