@@ -35,6 +35,7 @@ namespace 上位机控制程序1
         private static List<VirtualDevice_Info> demoRows = new List<VirtualDevice_Info>();
 
         private MainPage1 mainPage;
+        private bool isLanguageThemeRead = false;   //未读过设置的主界面(如 App 关闭的第二个实例)不保存语言和主题
         private DesignerWindow designerWindow;
 
         public MainWindow()
@@ -65,13 +66,17 @@ namespace 上位机控制程序1
         /// </summary>
         private void Window_Closed(object sender, EventArgs e)
         {
-            saveLanguageTheme();
+            if (isLanguageThemeRead)
+            {
+                saveLanguageTheme();
+            }
             Environment.Exit(0);
         }
 
         #region 语言和主题
         private void readLanguageTheme()
         {
+            isLanguageThemeRead = true;
             Configs cf = new Configs();
             int n;
             if (int.TryParse(cf.GetConfig("Language"), out n))
