@@ -520,10 +520,11 @@ namespace 上位机控制程序1.Page
             QuanJu.This_DUAN = (sbyte)index_H;
             sh.Status_code = 1;
             delayCount++;
-            if (thumb.Tag.ToString() == "0" || thumb.Tag.ToString() == "6")
+            if ((thumb.Tag.ToString() == "0" || thumb.Tag.ToString() == "6") && !Uesr.IsEQ7_NoHL())
             {
                 // HP and LP carry no gain, so their thumbs stay on the midline and only the
-                // frequency (function code 32) is sent.
+                // frequency (function code 32) is sent. In EQ7_NoHL mode all seven bands are
+                // parametric.
                 Canvas.SetTop(thumb, canvas1.ActualHeight / 2 - thumb.Height / 2);
                 sh.Function_code = 32;
                 freq_data freq;
@@ -734,7 +735,7 @@ namespace 上位机控制程序1.Page
             int index_H = Convert.ToInt32(comboBox.Tag.ToString());
             float freq = 0; ;
             // HP and LP skip the field enabling, because they have no gain and no Q.
-            if (comboBox.Tag.ToString() != "0" && comboBox.Tag.ToString() != "6")
+            if ((comboBox.Tag.ToString() != "0" && comboBox.Tag.ToString() != "6") || Uesr.IsEQ7_NoHL())
             {
                 EqMath_H.My_EQs[index_H].Fre.Text = ((int)(Math.Round(EqMath_H.XForHZ(EqMath_H.EQ_duan_list[index_H].EQduan_Hz), 0))).ToString();
                 if (EqMath_H.My_EQs[index_H].bypass.IsChecked == true)
@@ -1396,7 +1397,7 @@ namespace 上位机控制程序1.Page
             // The final position is sent on release, because the drag itself sends only every 11th
             // step.
             float freq = (float)EqMath_H.XForHZ(EqMath_H.EQ_duan_list[QuanJu.This_DUAN].EQduan_Hz);
-            if (thumb.Tag.ToString() == "0" || thumb.Tag.ToString() == "6")
+            if ((thumb.Tag.ToString() == "0" || thumb.Tag.ToString() == "6") && !Uesr.IsEQ7_NoHL())
             {
 
                 sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutEQ, sh.chx);
