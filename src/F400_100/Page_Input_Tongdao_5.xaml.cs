@@ -35,6 +35,11 @@ namespace 上位机控制程序1.F400_100
         public List<Thumb> thumbs = new List<Thumb>();
 
         /// <summary>
+        /// 高低通段的类型列表，24dB 的型号在加载时去掉 36dB、48dB 的类型。
+        /// </summary>
+        private List<HorL_Combobox> list_HorL = new List<HorL_Combobox>(HorL_Combobox.List);
+
+        /// <summary>
         /// 第一次 SizeChanged 画好画布后置 1，此前 send 不发送。
         /// </summary>
         private int init_flag = 0;
@@ -74,7 +79,7 @@ namespace 上位机控制程序1.F400_100
                 eq_math.My_EQs[i].EQ_Type.SelectedValuePath = "shorthand";
                 if (i == 0 || i == 6)
                 {
-                    eq_math.My_EQs[i].EQ_Type.ItemsSource = HorL_Combobox.List;
+                    eq_math.My_EQs[i].EQ_Type.ItemsSource = list_HorL;
                 }
                 else
                 {
@@ -206,6 +211,9 @@ namespace 上位机控制程序1.F400_100
                 canvas1.IsEnabled = true;
                 eq_math.CH_bypass_OFF(7);
             }
+            // 同 Page_Output_Tongdao_one：24dB 的型号只有前七种高低通类型（段的 EQ_Loaded 刷新下拉框）。
+            list_HorL.Clear();
+            list_HorL.AddRange(HorL_Combobox.List.GetRange(0, Uesr.IsEQ24dB() ? 7 : 11));
             for (int i = 0; i < 7; i++)
             {
                 eq_math.EQ_duan_list[i].EQduan_Boost = Canvas.GetTop(thumbs[i]) + thumbs[i].Height / 2 - eq_math.canvas_ActualHeight / 2;
