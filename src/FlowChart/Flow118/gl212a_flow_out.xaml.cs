@@ -189,6 +189,11 @@ namespace 上位机控制程序1.FlowChart.Flow118
             {
                 return false;
             }
+            // 同outputWindow10.setTongdao：只显示设备有的输出通道的标签页
+            for (int i = 0; i < tc.Items.Count; i++)
+            {
+                ((TabItem)tc.Items[i]).Visibility = i < QuanJu.Basic1.OutTDNum ? Visibility.Visible : Visibility.Collapsed;
+            }
             // 同outputWindow10：先设标题、页签和当前通道(从0开始)，再ShowDialog
             tn.SetResourceReference(TextBlock.TextProperty, "out" + (ch + 1));
             tc.SelectedIndex = ch;
