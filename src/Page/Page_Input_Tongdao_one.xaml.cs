@@ -259,9 +259,7 @@ namespace 上位机控制程序1.Page
                 sh.Status_code = 0x01;
                 Struct_test.Q_data Q_data = new Struct_test.Q_data();
                 Q_data.Q_datas = (float)db2;
-                // This send looks up the link index for link_OutEQ, while every other handler here
-                // uses link_InEQ.
-                sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutEQ, this.sh.chx);
+                sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, this.sh.chx);
                 // When the channel is linked, only the channel that is currently selected sends.
                 // This stops every linked copy from sending the same change.
                 if (this.sh.Link == 0)
