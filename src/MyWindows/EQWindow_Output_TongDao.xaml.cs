@@ -134,9 +134,7 @@ namespace 上位机控制程序1.MyWindows
                 bt_import.Visibility = Visibility.Collapsed;
                 this.globalview.EQ_duan_lists.Clear();
                 this.globalview.gains.Clear();
-                // This loop runs to QuanJu.TongDaoNum rather than OutputTongDaos.Count, so the two
-                // counts have to agree or indexing throws.
-                for (int i = 0; i < QuanJu.TongDaoNum; i++)
+                for (int i = 0; i < this.OutputTongDaos.Count; i++)
                 {
                     this.globalview.EQ_duan_lists.Add(this.OutputTongDaos[i].EQ_duan_list);
                     this.globalview.gains.Add((int)this.OutputTongDaos[i].Slidervalue);

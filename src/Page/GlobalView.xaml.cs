@@ -81,7 +81,7 @@ namespace 上位机控制程序1.Page
         /// <summary>
         /// 通道数
         /// </summary>
-        public int TongDaonum = QuanJu.TongDaoNum;
+        public int TongDaonum = QuanJu.Basic1.OutTDNum;
         /// <summary>
         /// My_EQ
         /// </summary>
