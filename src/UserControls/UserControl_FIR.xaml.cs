@@ -52,7 +52,7 @@ namespace 上位机控制程序1.UserControls
 
         private void Ck_bypass_Click(object sender, RoutedEventArgs e)
         {
-
+            this.ch_in.fir_Bypass = this.Ck_bypass.IsChecked == true;
         }
        
 
