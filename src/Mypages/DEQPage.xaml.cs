@@ -15,7 +15,7 @@ namespace 上位机控制程序1
         }
 
         /// <summary>
-        /// 显示通道的 DEQ 数据，页面上的文字都绑定到它。
+        /// 显示通道的 DEQ 数据，页面上的输入框都双向绑定到它，改动由 DEQ_Out 发送。
         /// </summary>
         public void setDEQData(DEQ_Out deq)
         {
