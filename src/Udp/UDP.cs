@@ -61,7 +61,11 @@ namespace 上位机控制程序1.Udp
             //远程模式和中转模式只由设置(Config.ini)打开，默认关闭
             Configs cf = new Configs();
             int port;
-            if (int.TryParse(cf.GetConfig("RemotePort"), out port)) { setRemodePort(port); setIsRemote(true); }
+            if (int.TryParse(cf.GetConfig("RemotePort"), out port))
+            {
+                setRemodePort(port);
+                setIsRemote(true);
+            }
             if (cf.GetConfig("RemoteServeIP") != null && cf.GetConfig("RemoteServeDeviceIP") != null && int.TryParse(cf.GetConfig("RemoteServeDevicePort"), out port))
             {
                 setRemoteServeIP(cf.GetConfig("RemoteServeDeviceIP"), port);
