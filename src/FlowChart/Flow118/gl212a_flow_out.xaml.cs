@@ -162,7 +162,7 @@ namespace 上位机控制程序1.FlowChart.Flow118
         }
 
         /// <summary>
-        /// 同步把输出EQ写进了7段窗口(outputWindow)、YW窗口或高低音分频窗口(outputWindow_HL)时打开那个窗口并返回true；
+        /// 同步把输出EQ写进了7段窗口(outputWindow)或YW窗口、或型号是老1进2出(高低音分频窗口outputWindow_HL)时打开那个窗口并返回true；
         /// 写进10段窗口时返回false，按钮照原样打开outputWindow10
         /// </summary>
         private bool showOutputEQ(int ch)
