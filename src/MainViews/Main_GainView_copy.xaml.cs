@@ -257,8 +257,8 @@ namespace 上位机控制程序1.MainViews
             string ch_Q = "ch" + CH;
             string ch_out = "ch_out" + CH;
 
-            //音量数值大小：1进N出的设备同步的是输出音量
-            Binding bindingOut_Value = new Binding(quan.Basic.InputTDNum < quan.Basic.OutTDNum ? ch_out + ".VolumeOut" : ch_Q + ".VolumeInput")
+            //音量数值大小：1进N出的设备同步的是输出音量，旧1进2出同步的仍是CH1输入音量
+            Binding bindingOut_Value = new Binding(quan.Basic.InputTDNum < quan.Basic.OutTDNum && !Uesr.IsOld1to2() ? ch_out + ".VolumeOut" : ch_Q + ".VolumeInput")
             {
                 Source = quan,
                 Mode = BindingMode.TwoWay,

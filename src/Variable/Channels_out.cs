@@ -77,7 +77,7 @@ namespace 上位机控制程序1.Variable
         public static readonly DependencyProperty LoadDataProperty =
             DependencyProperty.Register("LoadData", typeof(Double), typeof(Channels_out), new PropertyMetadata(8.0));
         public static readonly DependencyProperty NoiseSwitchProperty =
-            DependencyProperty.Register("NoiseSwitch", typeof(Boolean), typeof(Channels_out), new PropertyMetadata(false));
+            DependencyProperty.Register("NoiseSwitch", typeof(Boolean), typeof(Channels_out), new PropertyMetadata(false, BoolPropertyChanged));
         public static readonly DependencyProperty FilterTypeProperty =
             DependencyProperty.Register("FilterType", typeof(Byte), typeof(Channels_out), new PropertyMetadata((Byte)0));
         public static readonly DependencyProperty BridgeTypeProperty =
@@ -366,6 +366,12 @@ namespace 上位机控制程序1.Variable
                             inverted.Inverted = temp ? (byte)1 : (byte)0;
                             num = LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outinvert, td);
                             UDP.SendStruct(Struct_test.Gongneng.Inverted, (Byte)td, Struct_test.in_out_flag.output_st, num, inverted);
+                            break;
+                        case "NoiseSwitch":
+                            // 噪声门 开启bypass发0
+                            Struct_test.CH_bypass_data noise;
+                            noise.bypass_datas = temp ? (byte)0 : (byte)1;
+                            UDP.SendStruct(Struct_test.Gongneng.NoiseGate, (Byte)td, Struct_test.in_out_flag.output_st, 0, noise);
                             break;
                         case "bridgeOut":
                             // 桥接按输出对发送：输出1/2为0，输出3/4为1；0为桥接
