@@ -54,7 +54,10 @@ namespace 上位机控制程序1
             // saved file, not only Source and Message.
             string info = "---非UI线程异常：" + e.ExceptionObject + "@@" + sender;
             Write_Error_log(info);//记录
-            Write_Error_File(info);
+            Thread fileThread = new Thread(() => Write_Error_File(info));
+            fileThread.SetApartmentState(ApartmentState.STA);
+            fileThread.Start();
+            fileThread.Join();
         }
         public static void TaskScheduler_EventHandler(object sender, UnobservedTaskExceptionEventArgs e)
         {
