@@ -956,6 +956,8 @@ namespace 上位机控制程序1
         private void Rank_set()
         {
             tabi_liucheng1.Visibility = Visibility.Visible;
+            tabi_liucheng.Visibility = Visibility.Visible;
+            TI_preset.Visibility = Visibility.Visible;
             tabi_liucheng.SetResourceReference(HeaderedContentControl.HeaderProperty, "Input_Control");
             // Old-style ranks: 0 hides the input, output and preset tabs, 1 shows input and
             // preset, and 2 shows all three. Other ranks keep the visibility set just above.
