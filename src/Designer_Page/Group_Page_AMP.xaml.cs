@@ -274,15 +274,18 @@ namespace 上位机控制程序1.Designer_Page
                         }
                         if (count == 0)
                         {
-                            foreach (EQGroup_Table item in EQGTables)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                item.refreshState();
-                            }
+                                foreach (EQGroup_Table item in EQGTables)
+                                {
+                                    item.refreshState();
+                                }
+                            }));
                         }
                         count++;
                     }
                 });
-                new Thread(rh_method).Start();
+                new Thread(rh_method) { IsBackground = true }.Start();
             }
         }
         //重置按钮事件
