@@ -60,6 +60,9 @@ namespace 上位机控制程序1.F400_100
                     QuanJu.inputWindow400_100.input_tongdao3.isMIC = false;
                     break;
             }
+            // Cleared before SelectedIndex changes so the selection-changed handler it triggers
+            // takes the normal branch.
+            isQ12F = false;
             this.tabcontrol.SelectedIndex = td;
             this.ti_inputEQ3.Visibility = Visibility.Visible;
 
