@@ -517,12 +517,15 @@ namespace 上位机控制程序1.MainViews
             DependencyProperty.Register("IsRefresh", typeof(bool), typeof(Main_GALVEMEX), new PropertyMetadata(false, new PropertyChangedCallback(MyPropertyChanged)));
 
         /// <summary>
-        /// Any change of IsRefresh, to true or to false, recalculates gain and sensitivity for all
-        /// four inputs.
+        /// In the "J" flow, any change of IsRefresh, to true or to false, recalculates gain and
+        /// sensitivity for all four inputs.
         /// </summary>
         private static void MyPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             Main_GALVEMEX temp = obj as Main_GALVEMEX;
+
+            if (!Uesr.IsFlow("J"))
+                return;
 
             temp.getSEN(temp.MVV_1, 0);
             temp.getSEN(temp.MVV_2, 1);
