@@ -53,6 +53,8 @@ namespace 上位机控制程序1.MainViews
             int input = quan.Basic.InputTDNum, outp = quan.Basic.OutTDNum;
             // Rows are collapsed from the highest channel down. For example, 2 inputs hide MVV_3
             // and MVV_4 and keep MVV_1 and MVV_2. Counts of 4 or more hide nothing.
+            MVV_2.Visibility = MVV_3.Visibility = MVV_4.Visibility = Visibility.Visible;
+            OutV_2.Visibility = OutV_3.Visibility = OutV_4.Visibility = Visibility.Visible;
             if (input < 4)
             {
                 MVV_4.Visibility = Visibility.Collapsed;
@@ -422,10 +424,16 @@ namespace 上位机控制程序1.MainViews
             switch (MVV_temp.Name)
             {
                 case "MVV_2":
-                    OutV_2.MuteEnabled = !bridge;
+                    if (bridge)
+                        OutV_2.MuteEnabled = false;
+                    else
+                        OutV_2.SetBinding(OutSignalView_TY.MuteEnabledProperty, new Binding("myRankS.out_mute") { Source = quan, Mode = BindingMode.OneWay });
                     break;
                 case "MVV_4":
-                    OutV_4.MuteEnabled = !bridge;
+                    if (bridge)
+                        OutV_4.MuteEnabled = false;
+                    else
+                        OutV_4.SetBinding(OutSignalView_TY.MuteEnabledProperty, new Binding("myRankS.out_mute") { Source = quan, Mode = BindingMode.OneWay });
                     break;
             }
         }
