@@ -1736,9 +1736,9 @@ namespace 上位机控制程序1.MyTool
 
         #region 截取小数点后两位
         /// <summary>
-        /// Scales by 10^x, adds 0.5, rounds, and scales back, working on the absolute value before
-        /// the sign is restored. For example, Round(1.234, 2) gives 123.4 + 0.5 = 123.9, which
-        /// rounds to 124 and returns 1.24.
+        /// Scales by 10^x, rounds half away from zero, and scales back, working on the absolute
+        /// value before the sign is restored. For example, Round(1.234, 2) gives 123.4, which
+        /// rounds to 123 and returns 1.23.
         /// </summary>
         public double Round(double v, int x)
         {
@@ -1755,7 +1755,7 @@ namespace 上位机控制程序1.MyTool
                 len *= 10;
             }
 
-            double tmp = Math.Round(v * len + 0.5, 0);
+            double tmp = Math.Round(v * len, 0, MidpointRounding.AwayFromZero);
             v = tmp / len;
             if (neg)
             {
