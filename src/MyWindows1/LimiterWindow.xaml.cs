@@ -587,6 +587,10 @@ namespace 上位机控制程序1.MyWindows1
                         // among the first four.
                         copyMode_RMS = getBridgeMode();
                     }
+                    else
+                    {
+                        copyMode_RMS = -1;
+                    }
                     break;
                 case "RMS_P":
                     if (!QuanJu.TestFalge)
@@ -617,6 +621,10 @@ namespace 上位机控制程序1.MyWindows1
                     if (Peak_P.IsEnabled)
                     {
                         copyMode_peak = getBridgeMode();
+                    }
+                    else
+                    {
+                        copyMode_peak = -1;
                     }
                     break;
                 case "Peak_P":
