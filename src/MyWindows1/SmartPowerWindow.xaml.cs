@@ -697,7 +697,11 @@ namespace 上位机控制程序1.MyWindows1
             {
                 return;
             }
-            // With zero power this result is infinite.
+            // With zero power the load is left as it is, since the division would be infinite.
+            if (getPowerA(num) <= 0)
+            {
+                return;
+            }
             double P = Math.Pow(v, 2) / getPowerA(num);
             setLoadA(num, Math.Round(P, 2));
         }
