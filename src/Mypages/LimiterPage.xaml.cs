@@ -70,6 +70,13 @@ namespace 上位机控制程序1.Mypages
                 ti_3.Visibility = Visibility.Collapsed;
                 ti_4.Visibility = Visibility.Collapsed;
             }
+            else
+            {
+                LV_3.Visibility = Visibility.Visible;
+                LV_4.Visibility = Visibility.Visible;
+                ti_3.Visibility = Visibility.Visible;
+                ti_4.Visibility = Visibility.Visible;
+            }
 
             // All four views get data even when two are collapsed, so the global outputs 3 and 4
             // must exist on two-output devices too.
