@@ -627,6 +627,11 @@ namespace 上位机控制程序1.Mypages
             {
                 return;
             }
+            //功率为0时无法计算阻抗，保持原负载值。
+            if (getPowerA(num) <= 0)
+            {
+                return;
+            }
             double r = Math.Pow( loadv,2) / getPowerA(num);
             setLoadA(num, Math.Round(r, 2));
         }
