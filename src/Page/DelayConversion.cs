@@ -100,9 +100,8 @@ namespace 上位机控制程序1.Page
                         break;
                     }
                 }
-                // key holds the state of the last character looked at. If the first character is
-                // not a digit, key is false and the parsed value is dropped.
-                if (key)
+                // If the first character is not a digit, nothing was parsed and the value stays 0.
+                if (temp_doubleValue > 0)
                 {
                     doubleValue = temp_doubleValue;
                 }
@@ -145,7 +144,7 @@ namespace 上位机控制程序1.Page
                         break;
                     }
                 }
-                if (key)
+                if (temp_doubleValue > 0)
                 {
                     doubleValue = temp_doubleValue;
                 }
