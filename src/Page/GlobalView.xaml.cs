@@ -548,14 +548,14 @@ namespace 上位机控制程序1.Page
                 PointCollection p = new PointCollection();
                 PointCollection p2 = new PointCollection();
                 #region 初始化
-                // The pools are shared by all channels and reused for each one, so they are
-                // emptied before the channel's figures are built.
+                // Each channel gets fresh pool entries before its figures are built, so the
+                // geometry of earlier channels keeps its own data.
                 for (int j = 0; j < 3840; j++)
                 {
-                    collection_XiangWeis[j].Clear();   //清除集合数组
-                    polylinesegments[j].Points.Clear();  //清除点集合
-                    pathfs[j].Segments.Clear();   //清除片段集合
-                    pathgs[j].Figures.Clear();    //清除集合
+                    collection_XiangWeis[j] = new PointCollection();   //清除集合数组
+                    polylinesegments[j] = new PolyLineSegment();  //清除点集合
+                    pathfs[j] = new PathFigure();   //清除片段集合
+                    pathgs[j] = new PathGeometry();    //清除集合
                 }
                 #endregion
 
@@ -624,8 +624,8 @@ namespace 上位机控制程序1.Page
                     #endregion
                     // The phase curve is split into separate figures wherever it wraps. Drawing it
                     // as one polyline would add a near-vertical stroke across the whole canvas at
-                    // every wrap. num counts the figures, and each one uses its own preallocated
-                    // PathFigure, PolyLineSegment and PathGeometry from Init.
+                    // every wrap. num counts the figures, and each one uses its own PathFigure,
+                    // PolyLineSegment and PathGeometry from the pools.
                     if (x == 0)
                     {
                         pathfs[num].StartPoint = new Point(allpoint_XiangWei[x].X, allpoint_XiangWei[x].Y);
@@ -1526,7 +1526,7 @@ namespace 上位机控制程序1.Page
             }
             else if (jieshu == 3)
             {
-                result = 0 - Math.Atan((2 * Omega + Omega3) / (1 - 2 * Omega2));
+                result = 0 - Math.Atan((2 * Omega - Omega3) / (1 - 2 * Omega2));
                 return Return180L(result, jieshu, i, duan);
             }
             else if (jieshu == 4)
@@ -1596,7 +1596,7 @@ namespace 上位机控制程序1.Page
             }
             else if (jieshu == 3)
             {
-                result = 0 - Math.Atan((-2 / Omega + 1 / Omega3) / (1 - 1 / Omega2));
+                result = 0 - Math.Atan((-2 / Omega + 1 / Omega3) / (1 - 2 / Omega2));
                 return Return180H(result, jieshu, i, duan);
             }
             else if (jieshu == 4)
@@ -1658,12 +1658,12 @@ namespace 上位机控制程序1.Page
             }
             else if (jieshu == 4)
             {
-                result = 0 - Math.Atan((3.124 * Omega - 3.201 * Omega3) / (1 - 4.392 * Omega2));
+                result = 0 - Math.Atan((3.201 * Omega - 3.124 * Omega3) / (1 - 4.392 * Omega2 + Omega4));
                 return Return180L(result, jieshu, i, duan);
             }
             else if (jieshu == 8)
             {
-                result = 0 - Math.Atan((5.861 * Omega - 29.9 * Omega3 + 30.9 * Omega5 - 6.143 * Omega7) / (1 - 16.7 * Omega2 + 36.51 * Omega4 - 17.61 * Omega6));
+                result = 0 - Math.Atan((6.143 * Omega - 30.9 * Omega3 + 29.9 * Omega5 - 5.861 * Omega7) / (1 - 17.61 * Omega2 + 36.51 * Omega4 - 16.7 * Omega6 + Omega8));
                 return Return180L(result, jieshu, i, duan);
             }
             return 0;
@@ -1707,12 +1707,12 @@ namespace 上位机控制程序1.Page
             }
             else if (jieshu == 4)
             {
-                result = 0 - Math.Atan((-3.201 / Omega + 3.124 / Omega3) / (1 - 4.392 / Omega2));
+                result = 0 - Math.Atan((-3.201 / Omega + 3.124 / Omega3) / (1 - 4.392 / Omega2 + 1 / Omega4));
                 return Return180H(result, jieshu, i, duan);
             }
             else if (jieshu == 8)
             {
-                result = 0 - Math.Atan((-6.143 / Omega + 30.9 / Omega3 - 29.9 / Omega5 + 5.861 / Omega7) / (1 - 17.61 / Omega2 + 36.51 / Omega4 - 16.7 / Omega6));
+                result = 0 - Math.Atan((-6.143 / Omega + 30.9 / Omega3 - 29.9 / Omega5 + 5.861 / Omega7) / (1 - 17.61 / Omega2 + 36.51 / Omega4 - 16.7 / Omega6 + 1 / Omega8));
                 return Return180H(result, jieshu, i, duan);
             }
             return 0;
