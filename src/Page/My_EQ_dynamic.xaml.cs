@@ -95,7 +95,8 @@ namespace 上位机控制程序1.Page
 
                 if (reg.IsMatch(tb.Text) == true)
                 {
-                    int int_01 = Convert.ToInt32(tb.Text);
+                    int int_01;
+                    if (!int.TryParse(tb.Text, out int_01)) int_01 = int.MaxValue;
                     // Frequency is held to 20–20000 Hz. Text that is not digits, including an
                     // empty box, goes back to the value it had when the box got focus.
                     if (int_01 < 20)
@@ -235,8 +236,9 @@ namespace 上位机控制程序1.Page
         {
             TextBox tb = sender as TextBox;
             tb.Focus();
-            // Double.Parse throws if the box is empty or holds text that is not a number.
-            double d1 = Double.Parse(tb.Text);
+            // The wheel does nothing if the box is empty or holds text that is not a number.
+            double d1;
+            if (!Double.TryParse(tb.Text, out d1)) return;
             // One notch changes gain by 0.1 dB. The wheel always clamps to ±24, even where typed
             // input is held to ±10.
             d1 = d1 + (e.Delta / 120) * 0.1; //delta 的值再进行读取，然后在逆时针和顺时针的上下滑动过程种分配加减数；
@@ -249,7 +251,8 @@ namespace 上位机控制程序1.Page
         {
             TextBox tb = sender as TextBox;
             tb.Focus();
-            double d1 = Double.Parse(tb.Text);
+            double d1;
+            if (!Double.TryParse(tb.Text, out d1)) return;
             // The step grows with the value: 1 Hz below 100, 10 Hz below 1000, 100 Hz above. For
             // example, 950 plus one notch gives 960.
             if (d1 < 100.0)
@@ -282,7 +285,12 @@ namespace 上位机控制程序1.Page
 
             TextBox tb = sender as TextBox;
             tb.Focus();
-            double d1 = Double.Parse(tb.Text);
+            double d1;
+            if (!Double.TryParse(tb.Text, out d1))
+            {
+                BindingOperations.ClearBinding(slider_Q, Slider.ValueProperty);
+                return;
+            }
             // One wheel notch (Delta 120) changes Q by 0.01. Integer division means a Delta
             // smaller than 120 changes nothing.
             d1 = d1 + (e.Delta / 120) * 0.01; //delta 的值再进行读取，然后在逆时针和顺时针的上下滑动过程种分配加减数；
