@@ -710,8 +710,11 @@ namespace 上位机控制程序1.Page
                     if (Uesr.IsEQ24dB())
                     {
                         // Removes the four entries from index 7 on, which are the 36 and 48 dB
-                        // types. list_HorL must still hold all 11 entries here.
-                        list_HorL.RemoveRange(7, 4);
+                        // types, only while list_HorL still holds all 11 entries.
+                        if (list_HorL[list_HorL.Count() - 1].fullname.Equals("48dB_Linkwitz-Riley"))
+                        {
+                            list_HorL.RemoveRange(7, 4);
+                        }
                     }
                     else
                     {
@@ -736,14 +739,17 @@ namespace 上位机控制程序1.Page
                 if (canvas.ActualHeight == 0)
                 {
                     //初始化默认在插件固定分辨率下
-                    EQ_duan_list[i].EQduan_Boost_value = YFordb(My_EQs[i].thumbtop + thumbs[i].Height / 2 - 226.12);
+                    EQ_duan_list[i].EQduan_Boost_value = Math.Round(-(My_EQs[i].thumbtop + thumbs[i].Height / 2 - 226.12) * 48.0 / (226.12 * 2), 1);
                 }
                 else
                 {
                     EQ_duan_list[i].EQduan_Boost_value = YFordb(My_EQs[i].thumbtop + thumbs[i].Height / 2 - canvas.ActualHeight / 2);
                 }
                 // Frequencies are kept as whole hertz.
-                EQ_duan_list[i].EQduan_Hz_value = (int)Math.Round(XForHZ((My_EQs[i].thumbleft + thumbs[i].Width / 2)), 0);
+                if (canvas.ActualWidth != 0)
+                {
+                    EQ_duan_list[i].EQduan_Hz_value = (int)Math.Round(XForHZ((My_EQs[i].thumbleft + thumbs[i].Width / 2)), 0);
+                }
                 if (My_EQs[i].Q.Text != "")
                 {
                     // Parsed with the invariant culture, so a comma decimal mark is not accepted
@@ -888,7 +894,7 @@ namespace 上位机控制程序1.Page
         /// <summary>
         /// Mirrors a ten-band editor view onto the global one: HP, EQ1..EQ8, LP. Every field and
         /// thumb position is bound two-way, so either view drives the other. Only this screen's
-        /// first ten bands are touched.
+        /// first nine bands and its last band are touched.
         /// </summary>
         public void Link_Tool(Page_Input_Tongdao_one link_tongdao)
         {
@@ -965,9 +971,11 @@ namespace 上位机控制程序1.Page
                 binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
                 link_tongdao.tongdaoBypass.SetBinding(ToggleButton.IsCheckedProperty, binding);
 
-                // Stores raw pixel offsets, not dB/Hz, into this screen's models.
-                EQ_duan_list[i].EQduan_Boost_value = allInput_tongdao_one[i].thumbtop + thumbs[i].Height / 2 - canvas.ActualHeight / 2;
-                EQ_duan_list[i].EQduan_Hz_value = (int)Math.Round((allInput_tongdao_one[i].thumbleft + thumbs[i].Width / 2), 0);
+                // Converts the linked thumb position to dB/Hz. The last linked entry is the
+                // low-pass, which is this screen's last band.
+                int d = (i == link.Count - 1) ? Duannum - 1 : i;
+                EQ_duan_list[d].EQduan_Boost_value = YFordb(allInput_tongdao_one[i].thumbtop + thumbs[d].Height / 2 - canvas.ActualHeight / 2);
+                EQ_duan_list[d].EQduan_Hz_value = (int)Math.Round(XForHZ(allInput_tongdao_one[i].thumbleft + thumbs[d].Width / 2), 0);
             }
         }
         /// <summary>
@@ -2280,12 +2288,12 @@ namespace 上位机控制程序1.Page
                         My_EQs[num].Boost.IsEnabled = true;
                         My_EQs[num].Boost.Text = Math.Round(EQ_duan_list[num].EQduan_Boost_value, 1).ToString();
                         // Low and High shelf accept Q only up to 1.25. A larger Q is cut back.
-                        // float.Parse throws if the Q text is empty or not a number.
+                        // Q text that is empty or not a number is left as it is.
                         if (My_EQs[num].EQ_Type.SelectedIndex == 1 || My_EQs[num].EQ_Type.SelectedIndex == 2)
                         {
                             My_EQs[num].Q.Focus();
-                            float qqq = float.Parse(My_EQs[num].Q.Text);
-                            if (qqq > 1.25)
+                            float qqq;
+                            if (float.TryParse(My_EQs[num].Q.Text, out qqq) && qqq > 1.25)
                             {
                                 My_EQs[num].Q.Text = "1.25";
                             }
@@ -2371,8 +2379,8 @@ namespace 上位机控制程序1.Page
         }
         /// <summary>
         /// Enter in the frequency box moves the thumb, redraws and sends the new frequency. For
-        /// band 0 it also updates the channel high-pass used by RMS auto. Convert.ToInt32 throws on
-        /// empty or non-integer text.
+        /// band 0 it also updates the channel high-pass used by RMS auto. Text that is not a number
+        /// is ignored.
         /// </summary>
         private void Fre_KeyUp(object sender, KeyEventArgs e)
         {
@@ -2385,7 +2393,12 @@ namespace 上位机控制程序1.Page
                 // parent panel.
                 ComboBox comboBox = GetChildObject<ComboBox>(parentObject, "EQ_Type");
 
-                int BoostInt = Convert.ToInt32(sel.Text);
+                double fre;
+                if (!Double.TryParse(sel.Text, out fre))
+                {
+                    return;
+                }
+                int BoostInt = (int)Math.Round(fre, 0);
                 int num = Convert.ToInt32(comboBox.Tag);
                 EQ_duan_list[num].EQduan_Hz_value = BoostInt;
 
@@ -2531,8 +2544,8 @@ namespace 上位机控制程序1.Page
             }
         }
         /// <summary>
-        /// Wheel on the frequency box applies the box's current text as the band frequency. The
-        /// text must be an integer or Convert.ToInt32 throws.
+        /// Wheel on the frequency box applies the box's current text as the band frequency. Text
+        /// that is not a number is ignored.
         /// </summary>
         private void Fre_MouseWheel(object sender, MouseWheelEventArgs e)
         {
@@ -2542,7 +2555,12 @@ namespace 上位机控制程序1.Page
             ComboBox comboBox = GetChildObject<ComboBox>(parentObject, "EQ_Type");
 
 
-            int BoostInt = Convert.ToInt32(sel.Text);
+            double fre;
+            if (!Double.TryParse(sel.Text, out fre))
+            {
+                return;
+            }
+            int BoostInt = (int)Math.Round(fre, 0);
             int num = Convert.ToInt32(comboBox.Tag);
             EQ_duan_list[num].EQduan_Hz_value = BoostInt;
 
@@ -3617,19 +3635,28 @@ namespace 上位机控制程序1.Page
 
         private bool isRefrence = false;
         private int Refrencenum = 0;
+        private readonly object refrenceLock = new object();
         /// <summary>
         /// Background merge of redraw requests. It spins down Refrencenum and, when it reaches 0,
         /// re-places all thumbs and redraws once on the UI thread.
         /// </summary>
         private void ThreadMethod(object param)
         {
-            isRefrence = true;
             int i = (int)param;
             bool isTrue = true;
 
             while (isTrue)
             {
-                if (Refrencenum == 0)
+                bool isReady;
+                lock (refrenceLock)
+                {
+                    isReady = Refrencenum <= 0;
+                    if (!isReady)
+                    {
+                        Refrencenum--;
+                    }
+                }
+                if (isReady)
                 {
                     System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
@@ -3642,11 +3669,17 @@ namespace 上位机控制程序1.Page
                         setPloyLine_one(This_DUAN);
                     }));
 
-                    isTrue = false;
+                    lock (refrenceLock)
+                    {
+                        if (Refrencenum <= 0)
+                        {
+                            Refrencenum = 0;
+                            isRefrence = false;
+                            isTrue = false;
+                        }
+                    }
                 }
-                Refrencenum--;
             }
-            isRefrence = false;
         }
         /// <summary>
         /// Entry for model-change redraws. Each call bumps the counter. A worker starts only when
@@ -3654,19 +3687,20 @@ namespace 上位机控制程序1.Page
         /// </summary>
         public void refrence()
         {
-            Refrencenum++;
+            lock (refrenceLock)
+            {
+                Refrencenum++;
 
-            if (isThumb_Drag == true || isRefrence == true)
-            {
-                return;
-            }
-            else
-            {
-                new Thread(new ParameterizedThreadStart(ThreadMethod))
+                if (isThumb_Drag == true || isRefrence == true)
                 {
-                    IsBackground = true,
-                }.Start(1);
+                    return;
+                }
+                isRefrence = true;
             }
+            new Thread(new ParameterizedThreadStart(ThreadMethod))
+            {
+                IsBackground = true,
+            }.Start(1);
         }
 
         #region 显示EQ模块
@@ -3742,8 +3776,8 @@ namespace 上位机控制程序1.Page
             }
         }
         /// <summary>
-        /// Hides the highest visible middle band and zeroes its gain text. Duannum_flag never goes
-        /// below 1.
+        /// Hides the highest visible middle band and zeroes its gain in the text, the model and the
+        /// device. Duannum_flag never goes below 1.
         /// </summary>
         private void removetest_function(object sender, RoutedEventArgs e)
         {
@@ -3754,6 +3788,18 @@ namespace 上位机控制程序1.Page
             }
             My_EQs[Duannum_flag - 1].Visibility = Visibility.Collapsed;
             My_EQs[Duannum_flag - 1].Boost.Text = "0";
+            int num = Duannum_flag - 1;
+            EQ_duan_list[num].EQduan_Boost_value = 0;
+            sh.Function_code = 0x001F;
+            sh.Segment = (byte)num;
+            sh.Status_code = 0x0001;
+            Struct_test.boost_data boost_Datas = new Struct_test.boost_data();
+            boost_Datas.boost_datas = 0;
+            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+            if (sh.Link == 0 || sh.chx == ThisTongDao)
+            {
+                send(sh, boost_Datas.boost_datas);
+            }
             thumbs[Duannum_flag - 1].Visibility = Visibility.Collapsed;
         }
 
