@@ -84,6 +84,11 @@ namespace 上位机控制程序1.Page
         /// </summary>
         double nTop;
 
+        /// <summary>
+        /// Grid lines drawn by the last UserControl_SizeChanged pass.
+        /// </summary>
+        private List<Line> gridLines = new List<Line>();
+
         private Struct_test.structHeader sh = new Struct_test.structHeader();
 
         #endregion
@@ -331,7 +336,11 @@ namespace 上位机控制程序1.Page
                 binding.Mode = BindingMode.OneWay;
                 binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
                 EqMath_H.My_EQs[i].slider_Q.SetBinding(System.Windows.Controls.Primitives.RangeBase.ValueProperty, binding);
-                double Qvalue = double.Parse(EqMath_H.My_EQs[i].Q.Text);
+                double Qvalue;
+                if (!double.TryParse(EqMath_H.My_EQs[i].Q.Text, out Qvalue))
+                {
+                    Qvalue = EqMath_H.EQ_duan_list[i].EQduan_Q;
+                }
 
                 // e.Delta / 120 is integer division, so one standard notch (120) gives +0.01 and
                 // -120 gives -0.01. A partial delta below 120 gives no change.
@@ -785,6 +794,11 @@ namespace 上位机控制程序1.Page
         /// </summary>
         private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e)
         {
+            foreach (Line oldLine in gridLines)
+            {
+                canvas1.Children.Remove(oldLine);
+            }
+            gridLines.Clear();
             for (int i = 0; i < 9; i++)
             {
                 Line Horizontalline = new Line();
@@ -794,9 +808,10 @@ namespace 上位机控制程序1.Page
                 Horizontalline.X2 = canvas1.ActualWidth;
                 Horizontalline.Y2 = canvas1.ActualHeight / 8 * i;
                 // Each Line here is a new object, so Remove finds nothing. Lines from earlier
-                // passes remain on the canvas.
+                // passes are removed through gridLines above.
                 canvas1.Children.Remove(Horizontalline);
                 canvas1.Children.Add(Horizontalline);
+                gridLines.Add(Horizontalline);
             }
             double[] Hz = { 20, 30, 40, 50, 60, 70, 80, 90, 100, 200, 300, 400, 500, 600, 700, 800, 900, 1000, 2000, 3000, 4000, 5000, 6000, 7000, 8000, 9000, 10000, 20000 };
             for (int i = 0; i < 28; i++)
@@ -810,6 +825,7 @@ namespace 上位机控制程序1.Page
                 Verticalline.Y2 = canvas1.ActualHeight;
                 canvas1.Children.Remove(Verticalline);
                 canvas1.Children.Add(Verticalline);
+                gridLines.Add(Verticalline);
             }
 
             // Remove before Add avoids the exception raised when an element already has a parent.
@@ -926,8 +942,8 @@ namespace 上位机控制程序1.Page
                             if (EqMath_H.My_EQs[i].EQ_Type.SelectedIndex == 1 || EqMath_H.My_EQs[i].EQ_Type.SelectedIndex == 2) //通过时候
                             {
                                 EqMath_H.My_EQs[i].Q.Focus();
-                                float Qtext = float.Parse(EqMath_H.My_EQs[i].Q.Text);
-                                if (Qtext > (float)1.25)
+                                float Qtext;
+                                if (float.TryParse(EqMath_H.My_EQs[i].Q.Text, out Qtext) && Qtext > (float)1.25)
                                 {
                                     EqMath_H.My_EQs[i].Q.Text = "1.25";
                                 }
@@ -1369,7 +1385,11 @@ namespace 上位机控制程序1.Page
             DependencyObject parent_sibling = VisualTreeHelper.GetParent(Fre);
             DependencyObject parent = VisualTreeHelper.GetParent(parent_sibling);
             System.Windows.Controls.ComboBox EQ_Type = EqMath_H.GetChildObject<System.Windows.Controls.ComboBox>(parent_sibling, "EQ_Type");
-            double text = Convert.ToDouble(Fre.Text);
+            double text = 0;
+            if (!double.TryParse(Fre.Text, out text))
+            {
+                return;
+            }
 
             int i = Convert.ToInt32(EQ_Type.Tag);
             if (i == 0)
