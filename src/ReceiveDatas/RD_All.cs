@@ -1725,6 +1725,8 @@ namespace 上位机控制程序1.ReceiveDatas
             {
                 QuanJu.IOS_MaxStep = output.sum_packets_count;
                 QuanJu.IOS_Data = output.send_data;
+                if (output.sum_packets_count == 1 && output.send_data != null && output.packets_lenth >= 0 && output.packets_lenth <= output.send_data.Length)
+                    QuanJu.IOS_Data = UDP_tool.byteCut(output.send_data, 0, output.packets_lenth);
             }
             else
             {
@@ -1919,12 +1921,13 @@ namespace 上位机控制程序1.ReceiveDatas
         public static void setBoost(Struct_test.structHeader header, byte[] body)
         {
             int seg = (int)header.Segment;
-            // Writes input channel 0. header.chx is not used here. Out-of-range segments and an
-            // empty list are ignored.
-            if (QuanJu.All_eq_math_input.Count() == 0 || seg < 0 || seg >= QuanJu.All_eq_math_input[0].EQ_duan_list.Count())
+            int ch = (int)header.chx;
+            // Writes the input channel given by header.chx. Out-of-range channels and segments
+            // are ignored.
+            if (ch < 0 || ch >= QuanJu.All_eq_math_input.Count() || seg < 0 || seg >= QuanJu.All_eq_math_input[ch].EQ_duan_list.Count())
                 return;
             Struct_test.boost_data data = (boost_data)UDP_tool.BytesToStuct(body, typeof(Struct_test.boost_data));
-            QuanJu.All_eq_math_input[0].EQ_duan_list[seg].EQduan_Boost_value = data.boost_datas;
+            QuanJu.All_eq_math_input[ch].EQ_duan_list[seg].EQduan_Boost_value = data.boost_datas;
         }
         public static void setFreq_and_Boost(Struct_test.structHeader header, byte[] body)
         {
