@@ -997,7 +997,10 @@ namespace 上位机控制程序1.Udp
                     //多台串机部分
                     XQBW_TCPclient.Nware_monitor(item.IP,item.Online,item.State);
                     //XQBW_TCP服务器
-                    QuanJu.XQBW_tcpSever.AddRespondIP(item.IP, item.Online);
+                    if (QuanJu.XQBW_tcpSever != null)
+                    {
+                        QuanJu.XQBW_tcpSever.AddRespondIP(item.IP, item.Online);
+                    }
                 }
             }
             catch (Exception) { }
