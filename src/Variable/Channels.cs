@@ -522,10 +522,10 @@ namespace 上位机控制程序1.Variable
                             UDP.SendStruct(Struct_test.Gongneng.Inverted, (Byte)td, Struct_test.in_out_flag.in_out_input_st, 0, inverted);
                             break;
                         case "IsBackup":
-                          // This check passes the literal "K", while the integer callback passes
-                          // the current user id. So the same priority change can choose a
-                          // different packet format depending on which property triggered it.
-                          if (Uesr.IsFlow("K"))//当为K系列时间，发送协议到数网 优先使用这个
+                          // This check passes the current user id, as the integer callback does.
+                          // So the same priority change chooses the same packet format whichever
+                          // property triggered it.
+                          if (Uesr.IsFlow(SetUser.Instance.UserId))//当为K系列时间，发送协议到数网 优先使用这个
                           {
                                 UDP.SendStruct(Struct_test.Gongneng.signal_priority, (Byte)td, Struct_test.in_out_flag.in_out_input_st, Convert.ToInt32(0),(c).getPriorityDD());
                           }
