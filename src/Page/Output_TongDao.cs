@@ -835,9 +835,11 @@ namespace 上位机控制程序1.Page
                 link_tongdao.tongdaoBypass.SetBinding(ToggleButton.IsCheckedProperty, mybinding);
 
                 //对单通道的EQ赋值
-                EQ_duan_list[i].EQduan_Boost_value = My_EQs_Input_tongdao_one[i].thumbtop + thumbs[i].Height / 2 - canvas.ActualHeight / 2;
+                // The last linked entry is the low-pass, which is this screen's last band.
+                int d = (i == My_EQs_Link_tool.Count - 1) ? Duannum - 1 : i;
+                EQ_duan_list[d].EQduan_Boost_value = YFordb(My_EQs_Input_tongdao_one[i].thumbtop + thumbs[d].Height / 2 - canvas.ActualHeight / 2);
                 //计算频率频率
-                EQ_duan_list[i].EQduan_Hz_value = (int)Math.Round(My_EQs_Input_tongdao_one[i].thumbleft + thumbs[i].Width / 2, 0);
+                EQ_duan_list[d].EQduan_Hz_value = (int)Math.Round(XForHZ(My_EQs_Input_tongdao_one[i].thumbleft + thumbs[d].Width / 2), 0);
             }
         }
         /// <summary>
@@ -2049,10 +2051,10 @@ namespace 上位机控制程序1.Page
                         {
                             // Shelf Q is capped at 1.25. The shelf formulas take
                             // sqrt((V0+1/V0)(1/Q-1)+2), which becomes NaN once (V0+1/V0)(1-1/Q) ≥
-                            // 2. At Q=1.25 that holds only when V0+1/V0 ≥ 10. float.Parse throws
-                            // on Q text that is not a number.
-                            float QR = float.Parse(My_EQs[Tag].Q.Text);
-                            if (QR > 1.25)
+                            // 2. At Q=1.25 that holds only when V0+1/V0 ≥ 10. Q text that is not
+                            // a number is left as it is.
+                            float QR;
+                            if (float.TryParse(My_EQs[Tag].Q.Text, out QR) && QR > 1.25)
                             {
                                 My_EQs[Tag].Q.Text = "1.25";
                             }
@@ -3353,6 +3355,7 @@ namespace 上位机控制程序1.Page
 
         int Refrencenum = 0;
         bool isRefrence = false;
+        private readonly object refrenceLock = new object();
         bool isThumb_Drag = false;
         /// <summary>
         /// Background redraw worker. It spins down the pending-request counter and, once it reaches
@@ -3361,11 +3364,19 @@ namespace 上位机控制程序1.Page
         /// </summary>
         private void ThreadMethod(object param)
         {
-            isRefrence = true;
             bool keepRun = true;
             while (keepRun)
             {
-                if (Refrencenum == 0)
+                bool isReady;
+                lock (refrenceLock)
+                {
+                    isReady = Refrencenum <= 0;
+                    if (!isReady)
+                    {
+                        Refrencenum--;
+                    }
+                }
+                if (isReady)
                 {
                     Application.Current.Dispatcher.Invoke(() => {
                         for (int i = 0; i < Duannum; i++)
@@ -3376,11 +3387,17 @@ namespace 上位机控制程序1.Page
                         setPloyLine();
                         setPloyLine_one(This_DUAN);
                     } );
-                    keepRun = false;
+                    lock (refrenceLock)
+                    {
+                        if (Refrencenum <= 0)
+                        {
+                            Refrencenum = 0;
+                            isRefrence = false;
+                            keepRun = false;
+                        }
+                    }
                 }
-                Refrencenum--;
             }
-            isRefrence = false;
         }
         /// <summary>
         /// Counts a redraw request and starts a worker only if none is running. During a drag the
@@ -3388,8 +3405,12 @@ namespace 上位机控制程序1.Page
         /// </summary>
         public void refrence()
         {
-            Refrencenum++;
-            if (isThumb_Drag || isRefrence == true) return;
+            lock (refrenceLock)
+            {
+                Refrencenum++;
+                if (isThumb_Drag || isRefrence == true) return;
+                isRefrence = true;
+            }
             new Thread(ThreadMethod) { IsBackground = true }.Start(1);
         }
 
@@ -3486,8 +3507,8 @@ namespace 上位机控制程序1.Page
         }
 
         /// <summary>
-        /// Hides the last visible added band, sets its boost text to 0, and redraws. Duannum_flag
-        /// does not go below 1.
+        /// Hides the last visible added band, sets its boost to 0 in the text, the model and the
+        /// device, and redraws. Duannum_flag does not go below 1.
         /// </summary>
         private void removetest_function(object sender, RoutedEventArgs e)
         {
@@ -3497,6 +3518,18 @@ namespace 上位机控制程序1.Page
             }
             My_EQs[Duannum_flag - 1].Visibility = Visibility.Collapsed;
             My_EQs[Duannum_flag - 1].Boost.Text = "0";
+            int num = Duannum_flag - 1;
+            EQ_duan_list[num].EQduan_Boost_value = 0;
+            sh.Function_code = 0x1F;
+            sh.Segment = (byte)num;
+            sh.Status_code = 0x01;
+            Struct_test.boost_data boost = new Struct_test.boost_data();
+            boost.boost_datas = 0;
+            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+            if (sh.Link == 0 || sh.chx == ThisTongDao)
+            {
+                send(sh, boost.boost_datas);
+            }
             thumbs[Duannum_flag - 1].Visibility = Visibility.Collapsed;
             refrence();
         }
