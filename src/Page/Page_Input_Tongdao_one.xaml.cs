@@ -231,7 +231,11 @@ namespace 上位机控制程序1.Page
                 eq_math.My_EQs[i].slider_Q.SetBinding(Slider.ValueProperty, bind);
 
 
-                double db2 = double.Parse(eq_math.My_EQs[i].Q.Text);
+                double db2;
+                if (!double.TryParse(eq_math.My_EQs[i].Q.Text, out db2))
+                {
+                    db2 = eq_math.EQ_duan_list[i].EQduan_Q;
+                }
                 // e.Delta / 120 is integer division. One standard notch (±120) gives ±0.1, and any
                 // delta smaller than 120 gives no change.
                 db2 += e.Delta / 120 * 0.1;
@@ -630,6 +634,11 @@ namespace 上位机控制程序1.Page
         }
 
         /// <summary>
+        /// Grid lines drawn by the last UserControl_SizeChanged pass.
+        /// </summary>
+        private List<Line> gridLines = new List<Line>();
+
+        /// <summary>
         /// Builds the grid and adds the curves and thumbs. It sets init_flag, and no packet leaves
         /// the page before that.
         /// </summary>
@@ -645,6 +654,11 @@ namespace 上位机控制程序1.Page
 
 
 
+            foreach (Line oldLine in gridLines)
+            {
+                canvas1.Children.Remove(oldLine);
+            }
+            gridLines.Clear();
             // Nine horizontal grid lines divide the height into 8 equal parts, from the top edge
             // to the middle line of the last part.
             for (int i = 0; i < 9; i++)
@@ -657,6 +671,7 @@ namespace 上位机控制程序1.Page
                 line.Y2 = (canvas1.ActualHeight / 8 * i);
                 canvas1.Children.Remove(line);
                 canvas1.Children.Add(line);
+                gridLines.Add(line);
             }
             double[] Fre = { 20, 30, 40, 50, 60, 70, 80, 90, 100, 200, 300, 400, 500, 600, 700, 800, 900, 1000, 2000, 3000, 4000, 5000, 6000, 7000, 8000, 9000, 10000, 20000 };
             for (int i = 0; i < Fre.Length; i++)
@@ -669,6 +684,7 @@ namespace 上位机控制程序1.Page
                 line.Y2 = (canvas1.ActualHeight);
                 canvas1.Children.Remove(line);
                 canvas1.Children.Add(line);
+                gridLines.Add(line);
             }
 
             for (int i = 0; i < 10; i++)
@@ -795,8 +811,8 @@ namespace 上位机控制程序1.Page
                         if (eq_math.My_EQs[i].EQ_Type.SelectedIndex == 1 || eq_math.My_EQs[i].EQ_Type.SelectedIndex == 2)
                         {
                             eq_math.My_EQs[i].Q.Focus();
-                            float Q= float.Parse(eq_math.My_EQs[i].Q.Text);
-                            if (Q > 1.25f)
+                            float Q;
+                            if (float.TryParse(eq_math.My_EQs[i].Q.Text, out Q) && Q > 1.25f)
                             {
                                 eq_math.My_EQs[i].Q.Text = "1.25";
                             }
@@ -1228,7 +1244,11 @@ namespace 上位机控制程序1.Page
             ComboBox combobox = eq_math.GetChildObject<ComboBox>(my_EQ_Parent, "EQ_Type");
 
 
-            float hz = (float)Convert.ToDouble(textbox.Text);
+            float hz;
+            if (!float.TryParse(textbox.Text, out hz))
+            {
+                return;
+            }
             int i = Convert.ToInt32(combobox.Tag);
             eq_math.EQ_duan_list[i].EQduan_Hz = (int)eq_math.HzForX(hz);
             Canvas.SetLeft(thumbs[i], eq_math.HzForX(hz) - thumbs[i].ActualWidth / 2);

@@ -620,12 +620,22 @@ namespace 上位机控制程序1.Page
             
         }
         /// <summary>
+        /// Grid lines drawn by the last UserControl_SizeChanged pass.
+        /// </summary>
+        private List<Line> gridLines = new List<Line>();
+
+        /// <summary>
         /// 画普通竖线
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e)
         {
+            foreach (Line oldLine in gridLines)
+            {
+                canvas1.Children.Remove(oldLine);
+            }
+            gridLines.Clear();
             // Horizontal grid: nine lines at eighths of the height, including both edges. For
             // example, 54 px apart on a 432 px canvas.
             for (int i = 0; i < 9; i++)
@@ -638,6 +648,7 @@ namespace 上位机控制程序1.Page
                 line.Y2 = canvas1.ActualHeight / 8 * i;
                 canvas1.Children.Remove(line);
                 canvas1.Children.Add(line);
+                gridLines.Add(line);
             }
             // Vertical grid lines at the 1-2-…-9 steps of each decade from 20 Hz to 20 kHz, placed
             // with the same log mapping as HzForX.
@@ -653,6 +664,7 @@ namespace 上位机控制程序1.Page
                 line.Y2 = canvas1.ActualHeight;
                 canvas1.Children.Remove(line);
                 canvas1.Children.Add(line);
+                gridLines.Add(line);
             }
 
             // Remove before Add, because adding an element that already has this parent throws.
@@ -751,13 +763,12 @@ namespace 上位机控制程序1.Page
                     {
                         if (EqMath_H.My_EQs[index_H].EQ_Type.SelectedIndex < 3 && EqMath_H.My_EQs[index_H].EQ_Type.SelectedIndex >= 0)
                         {
-                            // Low and high shelf (1, 2) limit Q to at most 1.25. Single.Parse
-                            // throws if the Q box does not hold a number.
+                            // Low and high shelf (1, 2) limit Q to at most 1.25. A Q box that does
+                            // not hold a number is left as it is.
                             if (EqMath_H.My_EQs[index_H].EQ_Type.SelectedIndex == 1 || EqMath_H.My_EQs[index_H].EQ_Type.SelectedIndex == 2)
                             {
                                 EqMath_H.My_EQs[index_H].Q.Focus();
-                                freq = Single.Parse(EqMath_H.My_EQs[index_H].Q.Text);
-                                if (freq > 1.25)
+                                if (Single.TryParse(EqMath_H.My_EQs[index_H].Q.Text, out freq) && freq > 1.25)
                                 {
                                     EqMath_H.My_EQs[index_H].Q.Text = "1.25";
                                 }
@@ -903,7 +914,11 @@ namespace 上位机控制程序1.Page
                 DependencyObject grid_two = VisualTreeHelper.GetParent(grid_one);
                 Button button = EqMath_H.GetChildObject<Button>(grid_two, "LOW");
                 ComboBox comboBox = EqMath_H.GetChildObject<ComboBox>(grid_one, "EQ_Type");
-                var value_Freq = Convert.ToDouble(textBox.Text);
+                double value_Freq;
+                if (!double.TryParse(textBox.Text, out value_Freq))
+                {
+                    return;
+                }
                 var index_H = Convert.ToInt32(comboBox.Tag);
                 if (index_H == 0)
                 {
@@ -1150,7 +1165,11 @@ namespace 上位机控制程序1.Page
             DependencyObject grid_one = VisualTreeHelper.GetParent(textBox);
             DependencyObject grid_two = VisualTreeHelper.GetParent(grid_one);
             ComboBox comboBox = EqMath_H.GetChildObject<ComboBox>(grid_one, "EQ_Type");
-            var value_Freq = Convert.ToDouble(textBox.Text);
+            double value_Freq;
+            if (!double.TryParse(textBox.Text, out value_Freq))
+            {
+                return;
+            }
             var index_H = Convert.ToInt32(comboBox.Tag);
             if (index_H == 0)
             {

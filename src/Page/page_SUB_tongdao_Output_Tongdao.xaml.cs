@@ -418,6 +418,11 @@ namespace 上位机控制程序1.Page
         }
 
         /// <summary>
+        /// Grid lines drawn by the last UserControl_SizeChanged pass.
+        /// </summary>
+        private List<Line> gridLines = new List<Line>();
+
+        /// <summary>
         /// Copies the canvas size into both EqMath objects, hides Boost and Q for the HP and LP
         /// bands, wires every band control, builds the grid and thumbs, and shows the band data the
         /// sync wrote into EqMath_H and EqMath_L.
@@ -500,6 +505,11 @@ namespace 上位机控制程序1.Page
             // below.
             thumbs = this.thumbs_L;
             #region 黄线背景图
+            foreach (Line oldLine in gridLines)
+            {
+                canvas1.Children.Remove(oldLine);
+            }
+            gridLines.Clear();
             // Nine horizontal lines divide the height into 8 bands. With a 36 dB span each band is
             // 4.5 dB, and the centre line (i = 4) is 0 dB.
             for (int i = 0; i < 9; i++)
@@ -512,6 +522,7 @@ namespace 上位机控制程序1.Page
                 line.Y2 = canvas1.ActualHeight / 8 * i;
                 canvas1.Children.Remove(line);
                 canvas1.Children.Add(line);
+                gridLines.Add(line);
             }
 
             // 28 vertical grid lines at 1-2-3…9 steps per decade, placed with HzForX.
@@ -527,6 +538,7 @@ namespace 上位机控制程序1.Page
                 line.Y2 = canvas1.ActualHeight;
                 canvas1.Children.Remove(line);
                 canvas1.Children.Add(line);
+                gridLines.Add(line);
             }
             #endregion
 
@@ -984,7 +996,11 @@ namespace 上位机控制程序1.Page
             if (QuanJu.This_TONGDAO == 0)
             {
                 ComboBox comboBox = QuanJu.EqMath_H.GetChildObject<ComboBox>(grid, "EQ_Type");
-                double Hz = Convert.ToDouble(textBox.Text);
+                double Hz;
+                if (!double.TryParse(textBox.Text, out Hz))
+                {
+                    return;
+                }
                 int num = Convert.ToInt32(comboBox.Tag);
                 QuanJu.EqMath_H.EQ_duan_list[num].EQduan_Hz = (int)QuanJu.EqMath_H.HzForX(Hz);
                 // The thumb is centred on the new x by subtracting half its rendered width.
@@ -1004,7 +1020,11 @@ namespace 上位机控制程序1.Page
             else if (QuanJu.This_TONGDAO == 1) 
             {
                 ComboBox comboBox = QuanJu.EqMath_L.GetChildObject<ComboBox>(grid, "EQ_Type");
-                double Hz = Convert.ToDouble(textBox.Text);
+                double Hz;
+                if (!double.TryParse(textBox.Text, out Hz))
+                {
+                    return;
+                }
                 int num = Convert.ToInt32(comboBox.Tag);
                 QuanJu.EqMath_L.EQ_duan_list[num].EQduan_Hz = (int)QuanJu.EqMath_L.HzForX(Hz);
                 Canvas.SetLeft(thumbs[num], QuanJu.EqMath_L.HzForX(Hz) - thumbs[num].ActualWidth / 2);
@@ -1323,7 +1343,11 @@ namespace 上位机控制程序1.Page
         {
             Button button = QuanJu.EqMath_H.GetChildObject<Button>(parent, "LOW");
             ComboBox comboBox = QuanJu.EqMath_H.GetChildObject<ComboBox>(grid, "EQ_Type");
-            double Hz = Convert.ToDouble(textBox.Text);
+            double Hz;
+            if (!double.TryParse(textBox.Text, out Hz))
+            {
+                return;
+            }
             int num = Convert.ToInt32(comboBox.Tag);
             QuanJu.EqMath_H.EQ_duan_list[num].EQduan_Hz = (int)QuanJu.EqMath_H.HzForX(Hz);
             Canvas.SetLeft(thumbs[num], QuanJu.EqMath_H.HzForX(Hz) - thumbs[num].ActualWidth / 2);
@@ -1345,7 +1369,11 @@ namespace 上位机控制程序1.Page
 
             Button button = QuanJu.EqMath_L.GetChildObject<Button>(parent, "LOW");
             ComboBox comboBox = QuanJu.EqMath_L.GetChildObject<ComboBox>(grid, "EQ_Type");
-            double Hz = Convert.ToDouble(textBox.Text);
+            double Hz;
+            if (!double.TryParse(textBox.Text, out Hz))
+            {
+                return;
+            }
             int num = Convert.ToInt32(comboBox.Tag);
             QuanJu.EqMath_L.EQ_duan_list[num].EQduan_Hz = (int)QuanJu.EqMath_L.HzForX(Hz);
             Canvas.SetLeft(thumbs[num], QuanJu.EqMath_L.HzForX(Hz) - thumbs[num].ActualWidth / 2);
