@@ -299,9 +299,9 @@ namespace 上位机控制程序1.Page
             }
             else 
             {
-                // Vertical movement is allowed only for type indices below 4. Other types are
-                // pinned to 0 dB on the centre line.
-                if (QuanJu.EqMath_H.My_EQs[num].EQ_Type.SelectedIndex < 4)
+                // Vertical movement is allowed only for type indices below 3, the types with
+                // gain. Other types are pinned to 0 dB on the centre line.
+                if (QuanJu.EqMath_H.My_EQs[num].EQ_Type.SelectedIndex < 3)
                 {
                     Canvas.SetTop(thumb, nTop);
                 }
@@ -386,7 +386,7 @@ namespace 上位机控制程序1.Page
             }
             else 
             {
-                if (QuanJu.EqMath_L.My_EQs[num].EQ_Type.SelectedIndex < 4)
+                if (QuanJu.EqMath_L.My_EQs[num].EQ_Type.SelectedIndex < 3)
                 {
                     Canvas.SetTop(thumb, nTop);
                 }
