@@ -36,8 +36,10 @@ namespace 上位机控制程序1
 
         private void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
+            // The exception is marked handled so the application keeps running after the popup.
             // Any failure while showing the popup or logging is swallowed, so the handler itself
             // never throws.
+            e.Handled = true;
             try
             {
                 string info = "---UI线程异常：" + e.Exception.Source + "@@" + e.Exception.Message;
