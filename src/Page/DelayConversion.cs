@@ -46,13 +46,13 @@ namespace 上位机控制程序1.Page
             {
                 if (cc.Name.Equals("zh-CN"))
                 {
-                    // In frame mode the value is divided by 375 and truncated, not rounded: 750
-                    // shows as "2帧" and 749 as "1帧".
-                    time_str = ((int)(time_double / 375.0)).ToString() + "帧";
+                    // In frame mode the millisecond value is divided by the 1/48 ms frame step
+                    // and truncated, not rounded: 2 ms shows as "96帧".
+                    time_str = ((int)(time_double / 0.020833333)).ToString() + "帧";
                 }
                 else if (cc.Name.Equals("en-US"))
                 {
-                    time_str = ((int)(time_double / 375.0)).ToString() + "Frame";
+                    time_str = ((int)(time_double / 0.020833333)).ToString() + "Frame";
                 }
            }
             return time_str;
