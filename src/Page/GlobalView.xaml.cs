@@ -198,8 +198,8 @@ namespace 上位机控制程序1.Page
         /// <param name="e"></param>
         private void canvas_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            // Clearing drops every child, the response curves included. Only the grid is rebuilt
-            // here.
+            // Clearing drops every child, the response curves included. The grid is rebuilt
+            // here, and curves already drawn are redrawn for the new size at the end.
             canvas.Children.Clear();
             // Nine lines divide the height into 8 bands. On the 48 dB scale each band is 6 dB, and
             // the middle line is 0 dB.
@@ -229,6 +229,10 @@ namespace 上位机控制程序1.Page
                 l.X2 = HzForX(Hzs[i]);
                 l.Y2 = canvas.ActualHeight;
                 canvas.Children.Add(l);
+            }
+            if (polylinelist.Count > 0)
+            {
+                canvas_Loaded(sender, e);
             }
         }
 
