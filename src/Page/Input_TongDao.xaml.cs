@@ -198,12 +198,12 @@ namespace 上位机控制程序1.Page
         private List<Point> testlist_one = new List<Point>();
         public Path path = new Path();
         /// <summary>
-        /// One point per canvas pixel column. setPloyLine2 writes index ActualWidth inclusive, so
-        /// the canvas must be narrower than 1920 pixels.
+        /// One point per canvas pixel column. setPloyLine2 writes index ActualWidth inclusive, so,
+        /// like All_Y, they hold 3840 columns.
         /// </summary>
-        public Point[] allpoint = new Point[1920];
-        public Point[] allpoint_XiangWei = new Point[1920];
-        public Point[] allpoint2 = new Point[1920];
+        public Point[] allpoint = new Point[3840];
+        public Point[] allpoint_XiangWei = new Point[3840];
+        public Point[] allpoint2 = new Point[3840];
 
         PointCollection collection = new PointCollection();
         PointCollection collection_XiangWei = new PointCollection();
@@ -752,9 +752,8 @@ namespace 上位机控制程序1.Page
                 }
                 if (My_EQs[i].Q.Text != "")
                 {
-                    // Parsed with the invariant culture, so a comma decimal mark is not accepted
-                    // here.
-                    EQ_duan_list[i].EQduan_Q = Convert.ToDouble(My_EQs[i].Q.Text, CultureInfo.InvariantCulture);
+                    // Parsed with the current culture, the culture the Q text was written in.
+                    EQ_duan_list[i].EQduan_Q = Convert.ToDouble(My_EQs[i].Q.Text);
                 }
             }
             setPloyLine_one(This_DUAN);
@@ -3777,11 +3776,11 @@ namespace 上位机控制程序1.Page
         }
         /// <summary>
         /// Hides the highest visible middle band and zeroes its gain in the text, the model and the
-        /// device. Duannum_flag never goes below 1.
+        /// device. Duannum_flag never goes below 2, so the high-pass band (index 0) stays.
         /// </summary>
         private void removetest_function(object sender, RoutedEventArgs e)
         {
-            if (Duannum_flag > 1)
+            if (Duannum_flag > 2)
             {
                 Duannum_flag--;
 

@@ -58,12 +58,11 @@ namespace 上位机控制程序1.Page
         public List<double[]> All_Y_XiangWei = new List<double[]>();
         /// <summary>
         /// One point per canvas column. setPloyLine2 and setPloyLine_one2 write index ActualWidth
-        /// inclusive, so the canvas must stay narrower than 1920 px or these writes go out of
-        /// range.
+        /// inclusive, so, like All_Y, they hold 3840 columns.
         /// </summary>
-        public Point[] allpoint = new Point[1920];
-        public Point[] allpoint_XiangWei = new Point[1920];
-        public Point[] allpoint2 = new Point[1920];
+        public Point[] allpoint = new Point[3840];
+        public Point[] allpoint_XiangWei = new Point[3840];
+        public Point[] allpoint2 = new Point[3840];
         PointCollection collection = new PointCollection();
         PointCollection collection_XiangWei = new PointCollection();
         List<PointCollection> collection_XiangWeis = new List<PointCollection>();
@@ -594,9 +593,8 @@ namespace 上位机控制程序1.Page
                 //当Q值不为空的时候获取
                 if (My_EQs[i].Q.Text != "")
                 {
-                    // Parsed with the current culture here and with the invariant culture in the
-                    // next loop. On a culture with a decimal comma, a text like "1.41" is read
-                    // differently by the two.
+                    // Parsed with the current culture here and in the next loop, the culture the
+                    // Q text was written in.
                     EQ_duan_list[i].EQduan_Q = System.Convert.ToDouble(My_EQs[i].Q.Text);
                 }
             }
@@ -610,7 +608,7 @@ namespace 上位机控制程序1.Page
 
                 if (My_EQs[i].Q.Text != "")
                 {
-                    EQ_duan_list[i].EQduan_Q = System.Convert.ToDouble(My_EQs[i].Q.Text, System.Globalization.CultureInfo.InvariantCulture);
+                    EQ_duan_list[i].EQduan_Q = System.Convert.ToDouble(My_EQs[i].Q.Text);
                 }
             }
             //这里是所有的12条线的加载
@@ -1470,7 +1468,7 @@ namespace 上位机控制程序1.Page
                     temp++;
                     pathfs[temp].StartPoint = new Point(allpoint_XiangWei[i].X, allpoint_XiangWei[i].Y);
                 }
-                else if (Math.Abs(canvas.ActualWidth - i) < 1)
+                else if (Math.Abs(canvas.ActualWidth - i) <= 1)
                 {
                     collection_XiangWeis[temp].Add(allpoint_XiangWei[i]);
                     polylines[temp].Points = (collection_XiangWeis[temp]);
@@ -3508,11 +3506,12 @@ namespace 上位机控制程序1.Page
 
         /// <summary>
         /// Hides the last visible added band, sets its boost to 0 in the text, the model and the
-        /// device, and redraws. Duannum_flag does not go below 1.
+        /// device, and redraws. Duannum_flag does not go below 2, so the high-pass band (index 0)
+        /// stays.
         /// </summary>
         private void removetest_function(object sender, RoutedEventArgs e)
         {
-            if (Duannum_flag > 1)
+            if (Duannum_flag > 2)
             {
                 Duannum_flag--;
             }
